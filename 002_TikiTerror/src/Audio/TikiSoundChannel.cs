@@ -1,0 +1,10 @@
+namespace TikiTerror.Audio
+{
+    /// <summary>
+    /// Sound channels; currently only sound effects.
+    /// </summary>
+    public enum TikiSoundChannel
+    {
+        SFX
+    }
+}
