@@ -26,7 +26,7 @@ namespace elsavex.Audio
 			activePlayers = new Dictionary<string, List<ManagedSound>>();
 		}
 
-		public void AddSound(string path, int instanceCount) {
+		public void AddSound(string path, int instanceCount = 1) {
 			if (!activePlayers.ContainsKey(path)) {
 				activePlayers.Add(path, new List<ManagedSound>(instanceCount));
 			}
@@ -37,7 +37,7 @@ namespace elsavex.Audio
 			}
 		}
 		
-		public void RemoveSound(string path, int instanceCount) {
+		public void RemoveSound(string path, int instanceCount = 1) {
 			List<ManagedSound> playerList = activePlayers[path];
 			
 			for (int i = 0; i < instanceCount; i++) {

@@ -23,7 +23,7 @@ namespace elsavex.Util
 		/// Replaces any illegal filename characters with an underscore character
 		/// </summary>
 		/// <param name="val">Val.</param>
-		public static string ToValidFilename(this string val, char[] extraInvalidChars)
+		public static string ToValidFilename(this string val, params char[] extraInvalidChars)
 		{
 			// Pass an empty array when no extra characters are needed, because a null array throws
 			// before anything is replaced.

@@ -13,7 +13,7 @@ namespace elsavex.Util
 		/// If the attribute is missing, the default is returned. If it is present but cannot be
 		/// converted to T, Convert.ChangeType throws.
 		/// </summary>
-		public static T getAttributeOrDefault<T>(XElement el, string attribute, T defaultVal)
+		public static T getAttributeOrDefault<T>(this XElement el, string attribute, T defaultVal)
 		{
 			XAttribute attributeInstance = el.Attribute(attribute);
 			if(attributeInstance == null)	// return the default value if the attribute is not found
@@ -23,7 +23,7 @@ namespace elsavex.Util
 			return (T) Convert.ChangeType(attributeInstance.Value, typeof(T));
 		}
 		
-		public static Vector2 ParseVector2(XElement xmlVector2)
+		public static Vector2 ParseVector2(this XElement xmlVector2)
 		{
 			return new Vector2(
 				float.Parse(xmlVector2.Element("x").Value)

@@ -40,6 +40,7 @@ namespace TikiTerror.Achievement
 			Dispatcher.OnCompleteAchievement += HandleDispatcherOnCompleteAchievement;
 
 			initAchievementTrackers ();
+			IsInitialized = true;
 		}
 
 		private static void initAchievementTrackers()

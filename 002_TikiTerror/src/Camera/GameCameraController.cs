@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Sce.PlayStation.HighLevel.GameEngine2D;
 using Sce.PlayStation.HighLevel.GameEngine2D.Base;
-using Sce.PlayStation.HighLevel.GameEngine2D.Base.Math;
+using RandGenerator = Sce.PlayStation.HighLevel.GameEngine2D.Base.Math.RandGenerator;
 using Sce.PlayStation.Core;
 using elsavex.Util;
 using elsavex.Core;

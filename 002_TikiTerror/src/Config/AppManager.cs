@@ -6,7 +6,6 @@ using Sce.PlayStation.HighLevel.GameEngine2D.Base;
 using Sce.PlayStation.HighLevel.UI;
 using elsavex.View;
 using elsavex.Audio;
-using elsavex.Utils;
 using elsavex.Serialization.Collection;
 using System;
 using System.Linq;
@@ -15,7 +14,6 @@ using TikiTerror.Store;
 
 using TikiTerror.UI;
 using TikiTerror.View;
-using TikiTerror.Utils;
 using TikiTerror.Tracking;
 
 using TikiTerror.Audio;
@@ -90,7 +88,7 @@ namespace TikiTerror.Config
 		/// </summary>
 		static void initSound()
 		{
-			SoundChannel channel = SoundManager.AddChannel ((int)TikiSoundChannel.FX_GLOBAL);
+			SoundChannel channel = SoundManager.AddChannel ((int)TikiSoundChannel.SFX);
 			
 			foreach (string path in AssetPath.SFX_GLOBAL)
 			{

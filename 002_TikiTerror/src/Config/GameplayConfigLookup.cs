@@ -8,7 +8,6 @@ using Sce.PlayStation.Core;
 using Sce.PlayStation.HighLevel.GameEngine2D.Base;
 using Sce.PlayStation.HighLevel.GameEngine2D;
 using elsavex.HighLevel.Input;
-using TikiTerror.Container;
 using TikiTerror.Level.Entity;
 using TikiTerror.Level.Segment;
 using TikiTerror.Level;

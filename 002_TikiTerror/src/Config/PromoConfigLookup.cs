@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Xml.Linq;
-using elsavex.Model;
 using elsavex.Util;
 
 namespace TikiTerror.Config

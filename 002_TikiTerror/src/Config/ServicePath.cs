@@ -1,3 +1,4 @@
+using System;
 using System.Net;
 
 namespace TikiTerror.Config
@@ -7,25 +8,39 @@ namespace TikiTerror.Config
 	/// </summary>
 	public static class ServicePath
 	{
+		/// <summary>
+		/// Base of every Parse address: the environment variable PARSE_SERVER_URL when set
+		/// (e.g. http://127.0.0.1:1337/1/), otherwise the service's own.
+		/// </summary>
+		private static readonly string PARSE_BASE_PATH = getParseBasePath();
+
 		//Event Tracking
-		public const string TRACKING_BASE_PATH = "https://api.parse.com/1/events/";
-		public const string APP_OPEN = TRACKING_BASE_PATH + "AppOpened";
-		public const string ITEM_STORE_OPEN = TRACKING_BASE_PATH + "ItemStoreOpened";
-		public const string ITEM_STORE_PURCHASE = TRACKING_BASE_PATH + "ItemStorePurchased";
-		public const string JEWEL_STORE_OPEN = TRACKING_BASE_PATH + "JewelStoreOpened";
-		public const string JEWEL_STORE_PURCHASE = TRACKING_BASE_PATH + "JewelStorePurchased";
-		public const string PROMO_FOLLOW = TRACKING_BASE_PATH + "PromoFollowed";
-		public const string GAME_SESSION_COMPLETE = TRACKING_BASE_PATH + "GameSessionCompleted";
+		public static readonly string TRACKING_BASE_PATH = PARSE_BASE_PATH + "events/";
+		public static readonly string APP_OPEN = TRACKING_BASE_PATH + "AppOpened";
+		public static readonly string ITEM_STORE_OPEN = TRACKING_BASE_PATH + "ItemStoreOpened";
+		public static readonly string ITEM_STORE_PURCHASE = TRACKING_BASE_PATH + "ItemStorePurchased";
+		public static readonly string JEWEL_STORE_OPEN = TRACKING_BASE_PATH + "JewelStoreOpened";
+		public static readonly string JEWEL_STORE_PURCHASE = TRACKING_BASE_PATH + "JewelStorePurchased";
+		public static readonly string PROMO_FOLLOW = TRACKING_BASE_PATH + "PromoFollowed";
+		public static readonly string GAME_SESSION_COMPLETE = TRACKING_BASE_PATH + "GameSessionCompleted";
 
 		//Data Components
-		public const string DATA_BASE_PATH = "https://api.parse.com/1/classes/";
-		public const string LOAD_USER_INVENTORY = ServicePath.DATA_BASE_PATH + "UserData/";
+		public static readonly string DATA_BASE_PATH = PARSE_BASE_PATH + "classes/";
+		public static readonly string LOAD_USER_INVENTORY = ServicePath.DATA_BASE_PATH + "UserData/";
 		/// <summary>
 		/// POST goes to this path to create a record; PUT appends the objectId to update one.
 		/// </summary>
-		public const string SAVE_USER_INVENTORY = LOAD_USER_INVENTORY;
+		public static readonly string SAVE_USER_INVENTORY = LOAD_USER_INVENTORY;
 		
-		public const string LOAD_GAME_CONFIG = ServicePath.DATA_BASE_PATH + "GameConfig/";
+		public static readonly string LOAD_GAME_CONFIG = ServicePath.DATA_BASE_PATH + "GameConfig/";
+
+		private static string getParseBasePath()
+		{
+			string url = Environment.GetEnvironmentVariable("PARSE_SERVER_URL");
+			if (string.IsNullOrEmpty(url))
+				return "https://api.parse.com/1/";
+			return url.EndsWith("/") ? url : url + "/";
+		}
 
 		private const string PARSE_APP_ID = "YOUR_PARSE_APP_ID";
 		private const string PARSE_APP_KEY = "YOUR_PARSE_REST_API_KEY";

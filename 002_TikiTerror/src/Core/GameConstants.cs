@@ -21,6 +21,8 @@ namespace TikiTerror.Core {
         /// stay a multiple of COLLISION_CELL_SIZE, or the division truncates.
         /// </summary>
         public const int   COL_CELLS_PER_TERRAIN_TILE_AXIS  = (int) (TERRAIN_TILE_SIZE / COLLISION_CELL_SIZE);
+        public const int   TILE_SIZE                        = (int) TERRAIN_TILE_SIZE;
+        public const int   CELLS_IN_TILE                    = COL_CELLS_PER_TERRAIN_TILE_AXIS;
         
         public const float MAX_RAMP_SLOPE                   = 1.75f;
         public const float MAX_PLAYER_HEIGHT_JUMP_TOLERANCE = 30f;

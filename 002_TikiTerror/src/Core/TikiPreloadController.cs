@@ -7,7 +7,6 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Xml.Linq;
 using TikiTerror.Config;
-using TikiTerror.Outfit;
 using TikiTerror.Store;
 using TikiTerror.Achievement;
 using TikiTerror.Config.Net;

@@ -11,17 +11,10 @@ using elsavex.Core;
 using elsavex.HighLevel.UI.Control;
 using elsavex.Util;
 
-using TikiTerror.Level.Scene.Game;
 using TikiTerror.Level;
-using TikiTerror.Character;
 using TikiTerror.Config;
-using TikiTerror.Level.Shared;
 using TikiTerror.Level.Entity;
-using TikiTerror.Level.Entity.Terrain;
-using TikiTerror.Level.Entity.Jewel;
 using TikiTerror.Level.Entity.Tutorial;
-using TikiTerror.Common;
-using TikiTerror.Level.Entity.Terrain.Tunnel;
 using TikiTerror.UI;
 
 namespace TikiTerror.Core

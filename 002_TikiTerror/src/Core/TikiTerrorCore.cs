@@ -11,7 +11,6 @@ using elsavex.Core;
 using elsavex.Debug;
 using elsavex.HighLevel;
 using elsavex.HighLevel.Input;
-using elsavex.Util.StopWatchUtil;
 using TikiTerror.Util;
 using TikiTerror.View;
 using TikiTerror.Tracking;
@@ -50,7 +49,7 @@ namespace TikiTerror.Core
 
 		private void init()
 		{
-			StopWatch.Start ();
+			elsavex.Util.StopWatchUtil.StopWatch.Start ();
 
 			// The Director must exist before the blank scene runs and before UISystem shares the
 			// same graphics context.

@@ -45,7 +45,7 @@ namespace TikiTerror.Level
 				respawnCloud(cloud);
 				// Scatters the first clouds across the width of the bounds, in the direction of
 				// travel, so they do not all enter together from one edge.
-				cloud.Position += new Vector2(Math.Sign(GameConstants.CLOUD_VELOCITY.X)*(float)RandUtil.Rand.NextDouble()*spawnBounds.Size.X, 0);
+				cloud.Position += new Vector2(System.Math.Sign(GameConstants.CLOUD_VELOCITY.X)*(float)RandUtil.Rand.NextDouble()*spawnBounds.Size.X, 0);
 				Target.AddChild(cloud);
 				cloudSprites[i] = cloud;
 			}

@@ -9,7 +9,6 @@ using TikiTerror.Core;
 using TikiTerror.Lava;
 using TikiTerror.Level.Collision;
 using TikiTerror.Level.Entity;
-using TikiTerror.Level.Entity.Jaguar;
 using TikiTerror.Level.Entity.Tutorial;
 
 namespace TikiTerror.Player

@@ -14,7 +14,6 @@ using TikiTerror.Level.Collision;
 using TikiTerror.Core;
 using TikiTerror.Config;
 using TikiTerror.Powerup;
-using TikiTerror.Sound;
 
 using System;
 using System.Linq;

@@ -2,7 +2,6 @@ using Sce.PlayStation.Core;
 using Sce.PlayStation.HighLevel.UI;
 using Sce.PlayStation.HighLevel.GameEngine2D.Base;
 using Sce.PlayStation.HighLevel.GameEngine2D;
-using Sce.PlayStation.HighLevel.GameEngine2D.Scene;
 
 namespace TikiTerror.Player
 {

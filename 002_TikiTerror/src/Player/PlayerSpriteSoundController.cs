@@ -8,7 +8,6 @@ using elsavex.Core;
 using elsavex.Util;
 using elsavex.HighLevel.GameEngine2D;
 using elsavex.HighLevel.UI;
-using elsavex.HighLevel.GameEngine2D.Common;
 
 using TikiTerror.Player;
 

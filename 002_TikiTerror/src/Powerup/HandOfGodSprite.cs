@@ -3,11 +3,9 @@ using System;
 using Sce.PlayStation.Core;
 using Sce.PlayStation.Core.Graphics;
 using Sce.PlayStation.Core.Imaging;
-using Sce.PlayStation.HighLevel.GameEngine2D.Sprite;
 using Sce.PlayStation.HighLevel.GameEngine2D;
 using Sce.PlayStation.HighLevel.GameEngine2D.Base;
 
-using elsavex.Analytics;
 using elsavex.Audio;
 using elsavex.Core;
 using elsavex.Core.Texture;
@@ -15,7 +13,6 @@ using elsavex.HighLevel.GameEngine2D.Sprite;
 using elsavex.Util;
 
 using TikiTerror.Player;
-using TikiTerror.Particles;
 using TikiTerror.Camera;
 
 namespace TikiTerror.Powerup

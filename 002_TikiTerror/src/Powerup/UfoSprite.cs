@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using Sce.PlayStation.HighLevel.GameEngine2D.Sprite;
 using Sce.PlayStation.HighLevel.GameEngine2D.Base;
 using Sce.PlayStation.Core;
 using Sce.PlayStation.HighLevel.GameEngine2D;
 
-using elsavex.Analytics;
 using elsavex.Core;
 using elsavex.HighLevel.GameEngine2D.Sprite;
 using elsavex.Util;

@@ -9,15 +9,7 @@ using Sce.PlayStation.Core.Graphics;
 using Sce.PlayStation.HighLevel.GameEngine2D;
 using Sce.PlayStation.Core.Imaging;
 
-using TikiTerror.Data;
 using TikiTerror.Config;
-using TikiTerror.Entity;
-using TikiTerror.Expedition;
-using TikiTerror.Entity.Block;
-using TikiTerror.Entity.Terrain;
-using TikiTerror.Math.Geom;
-using TikiTerror.Render.Gfx;
-using TikiTerror.Transform;
 using TikiTerror.Powerup;
 using System.ComponentModel;
 using TikiTerror.Util;

@@ -280,12 +280,12 @@ namespace TikiTerror.Tracking
     {
         public static TrackingEventVO CreateAppOpenEvent()
         {
-            return new TrackingEventVO("https://api.parse.com/1/events/AppOpened", new JsonObject());
+            return new TrackingEventVO(ServicePath.APP_OPEN, new JsonObject());
         }
 
         public static TrackingEventVO CreateItemStoreOpenEvent(StoreCategory targetCategory)
         {
-            return new TrackingEventVO("https://api.parse.com/1/events/ItemStoreOpened",
+            return new TrackingEventVO(ServicePath.ITEM_STORE_OPEN,
                                 new JsonObject(new KeyValuePair<string, JsonValue>[]
                                     {
                                         new KeyValuePair<string, JsonValue>("targetCategory",
@@ -295,7 +295,7 @@ namespace TikiTerror.Tracking
 
         public static TrackingEventVO CreateItemStorePurchaseEvent(StoreCategory itemCategory, string itemName, uint itemId)
         {
-            return new TrackingEventVO("https://api.parse.com/1/events/ItemStorePurchased",
+            return new TrackingEventVO(ServicePath.ITEM_STORE_PURCHASE,
                                 new JsonObject(new KeyValuePair<string, JsonValue>[]
                                     {
                                         new KeyValuePair<string, JsonValue>("itemCategory",
@@ -309,12 +309,12 @@ namespace TikiTerror.Tracking
 
         public static TrackingEventVO CreateJewelStoreOpenEvent()
         {
-            return new TrackingEventVO("https://api.parse.com/1/events/JewelStoreOpened", new JsonObject());
+            return new TrackingEventVO(ServicePath.JEWEL_STORE_OPEN, new JsonObject());
         }
 
         public static TrackingEventVO CreateJewelStorePurchaseEvent(string productId, string productName)
         {
-            return new TrackingEventVO("https://api.parse.com/1/events/JewelStorePurchased",
+            return new TrackingEventVO(ServicePath.JEWEL_STORE_PURCHASE,
                                 new JsonObject(new KeyValuePair<string, JsonValue>[]
                                     {
                                         new KeyValuePair<string, JsonValue>("productId",
@@ -326,7 +326,7 @@ namespace TikiTerror.Tracking
 
         public static TrackingEventVO CreatePromoEvent(PromoOrigin origin, PromoTarget destination)
         {
-            return new TrackingEventVO("https://api.parse.com/1/events/PromoFollowed",
+            return new TrackingEventVO(ServicePath.PROMO_FOLLOW,
                                 new JsonObject(new KeyValuePair<string, JsonValue>[] 
                                     {
                                         new KeyValuePair<string, JsonValue>("promoOrigin",
@@ -343,7 +343,7 @@ namespace TikiTerror.Tracking
             jewelsCollected = (int)MathUtil.RoundToNearest(jewelsCollected, 50);
             distanceRun = (uint)MathUtil.RoundToNearest(distanceRun, 1000);
 
-            return new TrackingEventVO("https://api.parse.com/1/events/GameSessionCompleted",
+            return new TrackingEventVO(ServicePath.GAME_SESSION_COMPLETE,
                                 new JsonObject(new KeyValuePair<string, JsonValue>[] 
                                     {
                                         new KeyValuePair<string, JsonValue>("playerDeathCause",

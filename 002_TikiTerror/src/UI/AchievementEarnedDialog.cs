@@ -2,10 +2,10 @@ namespace TikiTerror.UI
 {
 	
 	using Sce.PlayStation.Core;
+	using Sce.PlayStation.Core.Imaging;
 	using Sce.PlayStation.HighLevel.UI;
 	using System;
 	using TikiTerror.Achievement;
-	using TikiTerror.Achievement.Enum;
 	using TikiTerror.Audio;
 	using TikiTerror.UI;
 	using TikiTerror.UI.Control;

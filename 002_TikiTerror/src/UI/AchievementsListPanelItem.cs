@@ -4,7 +4,6 @@ using Sce.PlayStation.Core.Input;
 using Sce.PlayStation.Core.Graphics;
 using Sce.PlayStation.Core.Imaging;
 using Sce.PlayStation.HighLevel.UI;
-using TikiTerror.UI.View;
 using TikiTerror.Powerup;
 using TikiTerror.Config;
 using TikiTerror.Achievement;

@@ -9,7 +9,6 @@ using Sce.PlayStation.Core.Input;
 using elsavex.Util;
 using TikiTerror.UI.Control;
 using elsavex.Audio;
-using elsavex.Achievement;
 
 
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Sce.PlayStation.Core;
 using Sce.PlayStation.HighLevel.UI;
 using Sce.PlayStation.Core.Imaging;
-using Sce.PlayStation.Core.Collision;
 using Sce.PlayStation.Core.Environment;
 using Sce.PlayStation.Core.Graphics;
 using Sce.PlayStation.Core.Input;
@@ -14,7 +13,6 @@ using TikiTerror.UI.Control;
 using elsavex.Util;
 using TikiTerror.Config;
 using TikiTerror.Store;
-using TikiTerror.Storage;
 using TikiTerror.Audio;
 
 namespace TikiTerror.UI

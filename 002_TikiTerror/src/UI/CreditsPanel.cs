@@ -3,12 +3,8 @@ namespace TikiTerror.UI
 	using Sce.PlayStation.Core;
 	using Sce.PlayStation.HighLevel.UI;
 	using TikiTerror.Achievement;
-	using TikiTerror.Achievement.Enum;
-	using TikiTerror.Achievement.Pool;
-	using TikiTerror.Shared;
 	using TikiTerror.UI;
 	using TikiTerror.UI.Control;
-	using TikiTerror.UI.Panel;
 	
 	/// <summary>
 	/// Panel that holds the tall credits image, presumably scrolled by a parent.

@@ -6,11 +6,8 @@ using Sce.PlayStation.Core.Imaging;
 
 using TikiTerror.UI.Control;
 using TikiTerror.Audio;
-using TikiTerror.Global;
 
 using System.Json;
-using TikiTerror.Data;
-using elsavex.Sound;
 using elsavex.Util;
 using System.Collections.Generic;
 using TikiTerror.Reward;

@@ -284,7 +284,7 @@ namespace TikiTerror.UI {
 			// Result is set before Hide so that HandleHandleHiding copies the chosen value into
 			// InitialHideResult.
 			yesBtn.ButtonAction += (object sender, TouchEventArgs e) => {
-				Result = DialogResult.OK;
+				Result = DialogResult.Ok;
 				// The sound file must have been registered by addSound, which the constructor
 				// calls before any button can be pressed.
 				TikiSoundChannel.SFX.Get().PlaySound("/Application/assets/audio/TTLIFE.wav");

@@ -8,7 +8,6 @@ using TikiTerror.Config;
 using TikiTerror.Powerup;
 using TikiTerror.User;
 using TikiTerror.UI.Control;
-using elsavex.UI;
 using System.Linq;
 
 namespace TikiTerror.UI

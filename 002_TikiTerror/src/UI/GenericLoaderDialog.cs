@@ -5,7 +5,6 @@ using Sce.PlayStation.HighLevel.UI;
 using Sce.PlayStation.HighLevel.GameEngine2D;
 using Sce.PlayStation.Core.Imaging;
 using Sce.PlayStation.HighLevel.GameEngine2D.Base;
-using elsavex.UI;
 using Sce.PlayStation.Core.Audio;
 using Sce.PlayStation.Core.Input;
 

@@ -197,7 +197,7 @@ namespace TikiTerror.UI
 		{
 			// Raises OnBack with this scene as the sender. The scene does not close itself;
 			// leaving the screen is up to the handler.
-			Util.EventUtil.NotifyEvent(OnBack,this);
+			elsavex.Util.EventUtil.NotifyEvent(OnBack,this);
 		}
 	}
 }

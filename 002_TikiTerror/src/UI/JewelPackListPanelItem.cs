@@ -5,12 +5,8 @@ using Sce.PlayStation.Core.Imaging;
 using Sce.PlayStation.Core.Input;
 using Sce.PlayStation.HighLevel.UI;
 using Sce.PlayStation.Core.Services;
-using elsavex.Controller;
 using TikiTerror.Config;
-using TikiTerror.Data;
-using elsavex.Animation;
 using elsavex.Util;
-using Sce.PlayStation.Core.Globalization;
 using TikiTerror.UI;
 using TikiTerror.Store;
 

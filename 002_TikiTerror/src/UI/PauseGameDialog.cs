@@ -8,7 +8,6 @@ using elsavex.Util;
 using TikiTerror.UI.Control;
 using TikiTerror.Audio;
 using TikiTerror.Config;
-using TikiTerror.Utils;
 namespace TikiTerror.UI
 {
 	public class PauseGameDialog : Dialog

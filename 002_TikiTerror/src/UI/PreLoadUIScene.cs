@@ -5,7 +5,6 @@ using Sce.PlayStation.HighLevel.UI;
 using Sce.PlayStation.HighLevel.GameEngine2D;
 using elsavex.HighLevel.UI.Control;
 using elsavex.Util;
-using elsavex.Utils;
 
 using TikiTerror.Core;
 
@@ -15,7 +14,7 @@ namespace TikiTerror.UI
 {
 	// A class as UIScene
 	
-	public class PreLoadUIScene : Scene, IDisposable
+	public class PreLoadUIScene : Sce.PlayStation.HighLevel.UI.Scene, IDisposable
 	{
 		#region Actual runtime field
 		// Widgets we need to access later

@@ -6,18 +6,11 @@ using Sce.PlayStation.HighLevel.GameEngine2D;
 using Sce.PlayStation.HighLevel.GameEngine2D.Base;
 using Sce.PlayStation.HighLevel.UI;
 
-using TikiTerror.Log;
 using TikiTerror;
 using TikiTerror.Audio;
 using TikiTerror.Config;
 using TikiTerror.UI.Control;
-using TikiTerror.Utils;
-using elsavex.Sync;
-using elsavex.Graph;
-using elsavex.Comp;
-using elsavex.State;
 using elsavex.Util;
-using elsavex.Commodity;
 
 
 namespace TikiTerror.UI

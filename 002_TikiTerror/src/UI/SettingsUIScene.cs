@@ -179,7 +179,7 @@ namespace TikiTerror.UI
 		/// </summary>
 		private void addSound()
 		{
-			TikiSound sound = TikiSoundChannel.SFX.Get();
+			elsavex.Audio.SoundChannel sound = TikiSoundChannel.SFX.Get();
 			sound.AddSound("/Application/assets/audio/TTBTN3.wav", 2);
 		}
 
@@ -189,7 +189,7 @@ namespace TikiTerror.UI
 		/// </summary>
 		private void removeSound()
 		{
-			TikiSound sound = TikiSoundChannel.SFX.Get();
+			elsavex.Audio.SoundChannel sound = TikiSoundChannel.SFX.Get();
 			sound.RemoveSound("/Application/assets/audio/TTBTN3.wav", 2);
 		}
 

@@ -5,8 +5,6 @@ using Sce.PlayStation.Core;
 using Sce.PlayStation.Core.Imaging;
 using Sce.PlayStation.HighLevel.UI;
 using TikiTerror.UI.Control;
-using TikiTerror.Scripts;
-using TikiTerror.Game;
 using TikiTerror.Config;
 
 using TikiTerror.Powerup;
@@ -899,7 +897,7 @@ namespace TikiTerror.UI
 			tokenTxt.PivotType = PivotType.MiddleCenter;
 			// Turns the count text by -11 degrees around its centre. Because it multiplies the
 			// existing transform, running it again would add another 11 degrees.
-			tokenTxt.Transform3D = tokenTxt.Transform3D * Matrix4.RotationZ (-MathHelper.ConvertDegreesToRadians (11));
+			tokenTxt.Transform3D = tokenTxt.Transform3D * Matrix4.RotationZ (-FMath.Radians (11));
 			
 			// This panel will be shown on winning a reward
 			resultsPanel.Visible = false;
@@ -1195,7 +1193,7 @@ namespace TikiTerror.UI
 
 			seq.Add (new ParallelEffect (				
 				new FadeInEffect (burstImg, 2000f, FadeInEffectInterpolator.Linear),
-				new GenericFloatEffect(MathHelper.ConvertDegreesToRadians(540), () => 
+				new GenericFloatEffect(FMath.Radians(540), () => 
                 {
                     Vector3 axis;
                     float angle;

@@ -22,8 +22,8 @@ namespace TikiTerror.User
 		public string InventoryRemoteObjectID;
 
 		public bool SFXMuted {
-			get { return SoundManager.GetChannel (SoundManager.SoundChannelIDs.SFXID).IsMuted; }
-			set { SoundManager.GetChannel (SoundManager.SoundChannelIDs.SFXID).IsMuted = value; }
+			get { return SoundManager.GetChannel ((int)TikiTerror.Audio.TikiSoundChannel.SFX).IsMuted; }
+			set { SoundManager.GetChannel ((int)TikiTerror.Audio.TikiSoundChannel.SFX).IsMuted = value; }
 		}
 
 		public bool MusicMuted {

@@ -2,7 +2,6 @@ using System;
 using Sce.PlayStation.HighLevel.GameEngine2D;
 using Sce.PlayStation.HighLevel.UI;
 using elsavex.View;
-using elsavex.Tracking;
 using TikiTerror.UI;
 using TikiTerror.Config;
 
@@ -14,7 +13,7 @@ namespace TikiTerror.View
 
 		public new CreditsUIScene UI { get { return base.UI as CreditsUIScene; } }
 
-		public CreditsView(BaseView returnView, Scene spriteScene)
+		public CreditsView(BaseView returnView, Sce.PlayStation.HighLevel.GameEngine2D.Scene spriteScene)
 		: base(spriteScene, new CreditsUIScene())
 		{
 			this.returnView = returnView;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using elsavex.View;
-using elsavex.Localization;
 using TikiTerror.UI;
 using TikiTerror.Config;
 using TikiTerror.Reward;
@@ -9,15 +8,12 @@ using Sce.PlayStation.HighLevel.UI;
 using Sce.PlayStation.Core;
 using Sce.PlayStation.HighLevel.GameEngine2D.Base;
 using Sce.PlayStation.HighLevel.GameEngine2D;
-using elsavex.Audio.Sparky;
-using Sce.PlayStation.HighLevel.GameEngine2D.Animator2D;
 using Sce.PlayStation.Core.Environment;
 using elsavex.Core.Services;
 using TikiTerror.Store;
 using Sce.PlayStation.Core.Services;
 using TikiTerror.Tracking;
 using TikiTerror.UI.Control;
-using TikiTerror.Timer;
 
 namespace TikiTerror.View
 {

@@ -1,13 +1,10 @@
 using elsavex.View;
-using elsavex.UI;
 using Sce.PlayStation.HighLevel.GameEngine2D;
 using Sce.PlayStation.HighLevel.GameEngine2D.Base;
-using Sce.PlayStation.HighLevel.GameEngine2D.Extensions;
 using Sce.PlayStation.HighLevel.UI;
 
 using TikiTerror.UI;
 using TikiTerror.SpriteScene;
-using TikiTerror.Case;
 using TikiTerror.Config;
 using TikiTerror.Player;
 using TikiTerror.Level.Entity.Tutorial;

@@ -395,7 +395,7 @@ namespace TikiTerror.View
             if (pauseDialog == null) return;
 			pauseDialog.Hidden -= HandlePauseDialogHidden;
 
-			pauseDialog.OnPromoFollowed += HandlePauseDialogOnPromoFollowed;
+			pauseDialog.OnPromoFollowed -= HandlePauseDialogOnPromoFollowed;
 			
 			pauseDialog.OnSFXToggled -= HandlePauseDialogOnSFXToggled;
 			pauseDialog.OnMusicToggled -= HandlePauseDialogOnMusicToggled;
@@ -706,7 +706,7 @@ namespace TikiTerror.View
             GameUI.PulseJewel();
             // Clamped only for the lifetime uint stat. A negative award would otherwise wrap to a
             // huge value when cast. The session total above takes the value unclamped.
-            awardedJewels = Math.Max(0, awardedJewels);
+            awardedJewels = System.Math.Max(0, awardedJewels);
             UserData.Stats.TotalJewelsCollected += (uint)awardedJewels;
         }
 		
@@ -795,12 +795,12 @@ namespace TikiTerror.View
         
         private void OnPlayerSwipe(SwipeGestureVO vo)
         {
-            if(vo.type == SwipeGestureVO.Direction.RIGHT)
+            if(vo.type == SwipeGestureVO.Direction.LEFT_TO_RIGHT)
             {
                 Console.WriteLine("Player Swipe Right");
                 OnPlayerGlide();
             }
-            else if (vo.type == SwipeGestureVO.Direction.BOTTOM)
+            else if (vo.type == SwipeGestureVO.Direction.TOP_TO_BOTTOM)
             {
                 Console.WriteLine("Player Swipe Bottom");
                 OnPlayerSlide();

@@ -5,13 +5,11 @@ using Sce.PlayStation.Core.Input;
 using Sce.PlayStation.HighLevel.UI;
 using elsavex.View;
 using TikiTerror.UI;
-using elsavex.Model;
 using elsavex.HighLevel.UI.Control;
 using elsavex.Util;
 using TikiTerror.Audio;
 using TikiTerror.Config;
 using TikiTerror.User;
-using elsavex.Localization;
 
 namespace TikiTerror.View
 {

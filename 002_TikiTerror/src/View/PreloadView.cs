@@ -9,7 +9,6 @@ using Sce.PlayStation.HighLevel.UI;
 using Sce.PlayStation.Core.Input;
 using elsavex.HighLevel.UI.Control;
 using elsavex.Util;
-using elsavex.Utils;
 using elsavex.View;
 using TikiTerror.SpriteScene;
 using TikiTerror.UI;

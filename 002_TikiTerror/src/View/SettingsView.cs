@@ -3,7 +3,6 @@ using Sce.PlayStation.Core;
 using Sce.PlayStation.HighLevel.GameEngine2D;
 using Sce.PlayStation.HighLevel.UI;
 using elsavex.View;
-using elsavex.Tracking;
 using TikiTerror.UI;
 using TikiTerror.Audio;
 using TikiTerror.Config;
@@ -20,7 +19,7 @@ namespace TikiTerror.View
 
 		public new SettingsUIScene UI { get { return base.UI as SettingsUIScene; } }
 
-		public SettingsView(BaseView returnView, Scene spriteScene)
+		public SettingsView(BaseView returnView, Sce.PlayStation.HighLevel.GameEngine2D.Scene spriteScene)
 		: base(spriteScene, new SettingsUIScene())
 		{
 			this.returnView = returnView;

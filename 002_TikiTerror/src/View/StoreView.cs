@@ -5,7 +5,6 @@ using Sce.PlayStation.HighLevel.GameEngine2D;
 using Sce.PlayStation.HighLevel.GameEngine2D.Base;
 using Sce.PlayStation.HighLevel.UI;
 using elsavex.View;
-using elsavex.Tracking;
 using elsavex.HighLevel.UI.Control;
 using TikiTerror.UI;
 using TikiTerror.Store;

@@ -9,11 +9,8 @@ using TikiTerror.Powerup;
 using System.Json;
 using Sce.PlayStation.HighLevel.GameEngine2D.Base;
 using TikiTerror.SpriteScene;
-using TikiTerror.Analytics;
-using TikiTerror.UI.View;
 using TikiTerror.Util;
 using elsavex.Core;
-using TikiTerror.Tutorial;
 #endregion
 
 namespace TikiTerror.View
@@ -24,7 +21,7 @@ namespace TikiTerror.View
 		{
 			// A new array is built on every call, so callers may modify the returned slots without
 			// affecting later sessions.
-			PowerupType[] defaultSlots = { PowerupType.Laser, PowerupType.UFO, PowerupType.ExtraLives };
+			PowerupType[] defaultSlots = { PowerupType.HandOfGod, PowerupType.UFO, PowerupType.ExtraLives };
 
 			return defaultSlots;
 		}

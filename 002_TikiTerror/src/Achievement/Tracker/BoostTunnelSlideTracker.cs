@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using TikiTerror.Achievement;
 using TikiTerror.Core;
-using TikiTerror.Level.Core;
 using Sce.PlayStation.HighLevel.UI;
 
 namespace TikiTerror.Achievement.Tracker

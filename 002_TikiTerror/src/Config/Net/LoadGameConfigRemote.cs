@@ -30,7 +30,7 @@ namespace TikiTerror.Config.Net
 				return;
 
 			// Asks for only the newest GameConfig record, sorted by creation time descending.
-			string strUrl = "https://api.parse.com/1/classes/GameConfig/?order=-createdAt&limit=1";
+			string strUrl = ServicePath.LOAD_GAME_CONFIG + "?order=-createdAt&limit=1";
 			Uri url = new Uri (strUrl);
 			request = (HttpWebRequest)WebRequest.Create (url);
 			request.Method = "GET";

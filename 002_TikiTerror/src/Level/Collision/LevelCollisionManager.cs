@@ -41,7 +41,7 @@ namespace TikiTerror.Level.Collision
 		{
 			// Downward travel as a positive number, e.g. falling from Y=100 to Y=80 gives 20;
 			// rising or level movement gives 0.
-			var currDeltaY = Math.Min(0, targetEnd.Y - start.Y) * -1.0f;
+			var currDeltaY = System.Math.Min(0, targetEnd.Y - start.Y) * -1.0f;
 			// Raises up to this total count as climbing a slope; more counts as a wall. E.g. X
 			// moving 10 gives ceil(17.5 to 8) = 24, plus the fall distance.
 			var maxIteritiveDeltaY = MathUtil.CeilToNearest((targetEnd.X - start.X) * 1.75f, 8f) + currDeltaY;
@@ -102,7 +102,7 @@ namespace TikiTerror.Level.Collision
 									}
 									var yDifference = tileCollisionWorldPos.Y - endSegBounds.PixelMin.Y;
 
-									yRaise = Math.Max(yRaise, yDifference);
+									yRaise = System.Math.Max(yRaise, yDifference);
 
 									// Stops the scan of this tile at the first overlapping cell,
 									// bottom row first.
@@ -278,7 +278,7 @@ namespace TikiTerror.Level.Collision
 								float diffY = tileCollisionWorldPos.Y - segBounds.PixelMin.Y;
 								// Keeps the value closest to zero, so a surface slightly above the
 								// feet (positive) can win over one slightly below (negative).
-								localDeltaY = Math.Abs(diffY) < Math.Abs(localDeltaY) ? diffY : localDeltaY;
+								localDeltaY = System.Math.Abs(diffY) < System.Math.Abs(localDeltaY) ? diffY : localDeltaY;
 								return false;
 							}
 							return true;

@@ -1,5 +1,4 @@
 using System;
-using TikiTerror.Core.Manager;
 using TikiTerror.Level.Collision;
 using Sce.PlayStation.Core;
 using Sce.PlayStation.HighLevel.GameEngine2D;

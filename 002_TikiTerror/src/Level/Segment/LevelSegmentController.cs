@@ -162,7 +162,7 @@ protected void addNewSegment(LevelSegmentVO segment)
 protected void addEntities(List<ILevelEntity> targetIntanceList, List<LevelEntityVO> targetVoList, Vector2 segmentOffset)
 {
 	// Grows the capacity once for the whole batch instead of letting Add grow it repeatedly.
-	targetIntanceList.Capacity = Math.Max(targetIntanceList.Capacity, targetIntanceList.Count + targetVoList.Count);
+	targetIntanceList.Capacity = System.Math.Max(targetIntanceList.Capacity, targetIntanceList.Count + targetVoList.Count);
 	foreach(LevelEntityVO vo in targetVoList)
 	{
     ILevelEntity entity;

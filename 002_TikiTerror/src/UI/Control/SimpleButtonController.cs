@@ -29,7 +29,7 @@ namespace TikiTerror.UI.Control
 		{
 		}
 
-		public SimpleButtonController (Button target, Widget[] children)
+		public SimpleButtonController (Button target, params Widget[] children)
 		{
 			this.target = target;
 			this.children = children;

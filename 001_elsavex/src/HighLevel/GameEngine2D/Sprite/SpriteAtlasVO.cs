@@ -27,7 +27,7 @@ namespace elsavex.HighLevel.GameEngine2D.Sprite
 		/// <summary>
 		/// The output keeps the input order, and a single unknown name makes the whole call throw.
 		/// </summary>
-		public SpriteFrameVO[] GetFramesFor(string[] frameNames)
+		public SpriteFrameVO[] GetFramesFor(params string[] frameNames)
 		{
 			SpriteFrameVO[] frames = new SpriteFrameVO[frameNames.Length];
 			for(int i = 0; i < frameNames.Length; i++)

@@ -8,7 +8,7 @@ namespace elsavex.HighLevel.UI.Control
 		Effect[] effects;
 		int effectsToComplete;
 
-		public ParallelEffect (Effect[] effects) 
+		public ParallelEffect (params Effect[] effects) 
 		{
 			this.effects = effects;
 			foreach (Effect effect in effects) {

@@ -1,6 +1,6 @@
 using Sce.PlayStation.Core;
 using Sce.PlayStation.HighLevel.UI;
-using Sce.PlayStation.HighLevel.GameEngine2D.Base.Math;
+using RandGenerator = Sce.PlayStation.HighLevel.GameEngine2D.Base.Math.RandGenerator;
 
 namespace elsavex.HighLevel.UI.Control {
 	/// <summary>

@@ -8,8 +8,6 @@ using elsavex.Core;
 using elsavex.Core.Texture;
 using elsavex.HighLevel.GameEngine2D;
 using elsavex.HighLevel.GameEngine2D.Sprite;
-using elsavex.HighLevel.UI.Base;
-using elsavex.HighLevel.UI.Console;
 using elsavex.HighLevel.UI.Control;
 using elsavex.Util;
 using TikiTerror.Powerup;

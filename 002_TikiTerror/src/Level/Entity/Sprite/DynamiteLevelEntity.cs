@@ -1,6 +1,5 @@
 using Sce.PlayStation.Core;
 using TikiTerror.Powerup;
-using TikiTerror.Level.Core;
 using elsavex.Util;
 using elsavex.HighLevel.GameEngine2D.Sprite;
 using TikiTerror.Player;

@@ -1,7 +1,6 @@
 using System;
 using System.Json;
 using elsavex.HighLevel.GameEngine2D.Sprite;
-using elsavex.HighLevel.GameEngine2D.Xmlb;
 using TikiTerror.Player;
 using System.ComponentModel;
 using TikiTerror.Core;

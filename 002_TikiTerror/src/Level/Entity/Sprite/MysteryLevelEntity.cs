@@ -1,5 +1,3 @@
-using elsavex.HighLevel.Animation;
-using elsavex.HighLevel.GameEngine2D.Extension;
 using Sce.PlayStation.Core;
 using Sce.PlayStation.Core.Graphics;
 using TikiTerror.Level.Collision;

@@ -1,6 +1,5 @@
 using System.Json;
 using elsavex.HighLevel.GameEngine2D.Sprite;
-using elsavex.HighLevel.GameEngine2D.Xmlb;
 using TikiTerror.Player;
 using Sce.PlayStation.HighLevel.GameEngine2D.Base;
 using Sce.PlayStation.HighLevel.GameEngine2D;

@@ -1,7 +1,6 @@
 using System;
 using System.Json;
 using elsavex.HighLevel.GameEngine2D.Sprite;
-using elsavex.HighLevel.GameEngine2D.Xmlb;
 using Sce.PlayStation.Core;
 using Sce.PlayStation.HighLevel.GameEngine2D;
 using Sce.PlayStation.HighLevel.GameEngine2D.Base;

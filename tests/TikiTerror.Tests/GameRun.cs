@@ -1,0 +1,54 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace TikiTerror.Tests
+{
+	/// <summary>
+	/// Runs the built program as a user would: an input script on standard input, the printed lines back.
+	/// The program is the copy beside the tests, so its Documents folder is the one these tests read.
+	/// </summary>
+	public static class GameRun
+	{
+		public static string Documents { get { return Path.Combine(AppContext.BaseDirectory, "Documents"); } }
+
+		public static void ClearDocuments()
+		{
+			if (Directory.Exists(Documents))
+				Directory.Delete(Documents, true);
+			Directory.CreateDirectory(Documents);
+		}
+
+		public static string Run(string script, int timeoutSeconds = 180, string parseServerUrl = null)
+		{
+			var info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "TikiTerror.dll"))
+			{
+				WorkingDirectory = AppContext.BaseDirectory,
+				RedirectStandardInput = true,
+				RedirectStandardOutput = true,
+				RedirectStandardError = true,
+				UseShellExecute = false,
+			};
+			if (parseServerUrl != null)
+				info.Environment["PARSE_SERVER_URL"] = parseServerUrl;
+			using (var process = Process.Start(info))
+			{
+				var error = process.StandardError.ReadToEndAsync();
+				var output = process.StandardOutput.ReadToEndAsync();
+				process.StandardInput.Write(script.Replace(";", "\n") + "\nquit\n");
+				process.StandardInput.Close();
+				if (!process.WaitForExit(timeoutSeconds * 1000))
+				{
+					process.Kill(true);
+					throw new TimeoutException("the program did not end:\n" + output.Result + error.Result);
+				}
+				string text = output.Result;
+				File.WriteAllText(Path.Combine(AppContext.BaseDirectory, "last-run.txt"), text + "\n--- stderr ---\n" + error.Result);
+				return text;
+			}
+		}
+	}
+}
