@@ -22,6 +22,10 @@ namespace TikiTerror.Tests
 			Directory.CreateDirectory(Documents);
 		}
 
+		/// <summary>
+		/// Runs the program with the script (';' or new lines between commands) and returns what it printed.
+		/// A null parseServerUrl keeps the test's own PARSE_SERVER_URL.
+		/// </summary>
 		public static string Run(string script, int timeoutSeconds = 180, string parseServerUrl = null)
 		{
 			var info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "TikiTerror.dll"))
