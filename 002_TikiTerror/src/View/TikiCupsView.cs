@@ -81,6 +81,7 @@ namespace TikiTerror.View
 				// no change?
 				return;
 			}
+			currentState = state;
 			
 			switch (state) {
 				case GameState.Started:
