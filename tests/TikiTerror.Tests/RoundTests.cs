@@ -1,0 +1,186 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using elsavex.Util;
+using TikiTerror.Config;
+using TikiTerror.Powerup;
+using TikiTerror.User;
+using Xunit;
+
+namespace TikiTerror.Tests
+{
+	/// <summary>
+	/// Playing a round (jobs 8-14): the program is started as a user would, with an input script.
+	/// </summary>
+	public class RoundTests
+	{
+		/// <summary>
+		/// A returning user (intro seen) saved with the game's own code, so the next start goes to the main menu.
+		/// </summary>
+		static void saveUser(bool tutorial, int ufos, int handsOfGod, int extraLives, Action<UserVO> change = null)
+		{
+			if (AppManager.UserController == null)
+				AppManager.Init();
+			GameRun.ClearDocuments();
+			ParseServer.Clear("UserData");
+			AppManager.UserController.ForceCreateNewUser();
+			UserVO user = AppManager.User;
+			user.isFirstTimeUser = false;
+			user.TutorialEnabled = tutorial;
+			user.Stats.PrevPlayUTC = DateTime.Now;
+			user.Inventory.PowerupInventory[PowerupType.UFO] = ufos;
+			user.Inventory.PowerupInventory[PowerupType.HandOfGod] = handsOfGod;
+			user.Inventory.PowerupInventory[PowerupType.ExtraLives] = extraLives;
+			if (change != null)
+				change(user);
+			File.WriteAllBytes(AssetPath.LOCAL_USER_STATE, XMLUtil.SerializeAndEncryptObject(GameConfig.LOCAL_DATA_HASH_KEY, user));
+		}
+
+		/// <summary>The user state the program saved, read back with the game's own code.</summary>
+		static UserVO savedUser()
+		{
+			return XMLUtil.DecryptAndDeserializeData<UserVO>(GameConfig.LOCAL_DATA_HASH_KEY, File.ReadAllBytes(AssetPath.LOCAL_USER_STATE));
+		}
+
+		/// <summary>
+		/// Plays a round from the main menu (playBtn, then the 3 s start and the fall in) with the script, on a
+		/// level made of startSegment (laid twice) then the given pieces only: the copy of the packaged game
+		/// config beside the program is swapped for the run, so what the runner meets is known.
+		/// </summary>
+		static string playRound(string startSegment, string pieces, string script)
+		{
+			ParseServer.Clear("GameConfig");
+			string configPath = Path.Combine(AppContext.BaseDirectory, "Application", "assets", "config", "GameConfig.xml");
+			string config = File.ReadAllText(configPath);
+			try
+			{
+				string levelPieces = string.Concat(pieces.Split(',').Select(p => "<LevelPiece>" + p + ".xml</LevelPiece>"));
+				File.WriteAllText(configPath, Regex.Replace(config, "<LevelPieces path=\"levels/\" startSegment=\"start.xml\"(.*?)>.*?</LevelPieces>",
+					"<LevelPieces path=\"levels/\" startSegment=\"" + startSegment + ".xml\"$1>" + levelPieces + "</LevelPieces>", RegexOptions.Singleline));
+				return GameRun.Run("wait 200;tap playBtn;wait 300;" + script);
+			}
+			finally
+			{
+				File.WriteAllText(configPath, config);
+			}
+		}
+
+		/// <summary>The text of each visible label of that name printed by `show`, in order.</summary>
+		static string[] shown(string output, string name)
+		{
+			return Regex.Matches(output, "\\[show\\] " + name + " \\w+ \\S+ \\S+ \"(.*)\"").Select(m => m.Groups[1].Value).ToArray();
+		}
+
+		/// <summary>Job 8: the touch and the pad move the runner; the distance shown in the pause dialog grows.</summary>
+		[Fact]
+		public void RoundStartsAndTheRunnerJumpsGlidesAndSlides()
+		{
+			saveUser(false, 0, 0, 0, u => { u.Stats.TotalGlideDistance = 99; u.Stats.TotalSlideDistance = 99; });
+
+			string output = playRound("safe", "safe",
+				"down 480 300;wait 10;up;wait 3;swipe 300 300 700 300;wait 40;swipe 480 100 480 450;wait 40;"
+				+ "tap pauseBtn;wait 30;show;tap resumeBtn;wait 40;"
+				+ "press Up;wait 5;release Up;press Right;wait 20;release Right;wait 40;press Down;wait 30;release Down;"
+				+ "tap pauseBtn;wait 30;show");
+
+			Assert.Contains("Game Started. Tutorial: False", output);
+			// a glide starts only in the air: the held touch jumped, the swipe glided (Glider: 100 m glided)
+			Assert.Contains("Player Swipe Right", output);
+			Assert.Contains("Achievement Complete: Glider", output);
+			Assert.Contains("Player Swipe Bottom", output);
+			Assert.Contains("Achievement Complete: Slider", output);
+			uint[] distances = shown(output, "distanceTxt").Select(t => uint.Parse(Regex.Match(t, "\\d+").Value)).ToArray();
+			Assert.Equal(2, distances.Length);
+			Assert.True(distances[0] > 0 && distances[1] > distances[0], string.Join(",", distances));
+		}
+
+		/// <summary>The HUD powerup counts (slots 1, 2, 3) at each `show`.</summary>
+		static int[][] powerupCounts(string output)
+		{
+			string[][] slots = new[] { 1, 2, 3 }.Select(n => shown(output, "powerupCountTxt" + n)).ToArray();
+			return Enumerable.Range(0, slots[0].Length).Select(i => slots.Select(s => int.Parse(s[i])).ToArray()).ToArray();
+		}
+
+		/// <summary>Job 9: the pickups piece: jewels count, the multiplier shows its icon, the mystery powerup adds one.</summary>
+		[Fact]
+		public void PickupsTakeTheirEffect()
+		{
+			saveUser(false, 1, 1, 1, u => u.Stats.TotalJewelsCollected = 99);
+
+			string output = playRound("safe", "piece_pickups", "wait 240;show;wait 240;show");
+
+			Assert.Contains("Achievement Complete: Shiny", output);
+			Assert.Contains("[show] jewelMultiplierImg", output);
+			int[][] counts = powerupCounts(output);
+			Assert.Equal(4, counts.Last().Sum());
+		}
+
+		/// <summary>Job 10: UFO and Hand of God from the HUD are used up; a button with none left does nothing.</summary>
+		[Fact]
+		public void HudPowerupsCarryTheRunnerAndCountDown()
+		{
+			saveUser(false, 1, 1, 0);
+
+			string output = playRound("safe", "safe", "show;tap powerup2;wait 400;show;tap powerup1;wait 300;show;tap powerup2;wait 60;show");
+
+			int[][] counts = powerupCounts(output);
+			Assert.Equal(new[] { 1, 1, 0 }, counts[0]);
+			Assert.Equal(new[] { 1, 0, 0 }, counts[1]);
+			Assert.Equal(new[] { 0, 0, 0 }, counts[2]);
+			Assert.Equal(new[] { 0, 0, 0 }, counts[3]);
+			Assert.Contains("Achievement Complete: Power Up", output);
+		}
+
+		/// <summary>Job 11 and 12: a wall kills; with a life left yesBtn continues with one fewer, then noBtn ends the round.</summary>
+		[Fact]
+		public void WallKillsAndAnExtraLifeContinuesTheRound()
+		{
+			saveUser(false, 0, 0, 2);
+
+			string output = playRound("safe", "piece_walls", "wait 600;show;tap yesBtn;wait 60;show;wait 600;show;tap noBtn;wait 60");
+
+			// each death stops the round; the dialog offers the lives left; yes continues with one fewer, no ends the round
+			Assert.Equal(2, Regex.Matches(output, "Wall Dead\nGame Stopped").Count);
+			Assert.Equal(new[] { "2", "1" }, shown(output, "livesRemainingTxt").Distinct());
+			Assert.Equal(2, Regex.Matches(output, "Game Started. Tutorial: False").Count);
+			Assert.Equal(new[] { 0, 0, 1 }, powerupCounts(output)[1]);
+			string afterNo = output.Substring(output.LastIndexOf("dialog ExtraLivesDialog hidden"));
+			Assert.Contains("events/GameSessionCompleted", afterNo);
+			Assert.DoesNotContain("Game Started", afterNo);
+		}
+
+		/// <summary>Job 13: pause by button and by restore; resume; the toggles; quit to the main menu.</summary>
+		[Fact]
+		public void PauseResumesAndQuitsToTheMainMenu()
+		{
+			saveUser(false, 0, 0, 0);
+
+			string output = playRound("safe", "safe", "tap pauseBtn;wait 30;show;tap musicOnBtn;wait 10;tap sfxOnBtn;wait 10;show;tap resumeBtn;wait 90;"
+				+ "minimize;wait 10;restore;wait 30;tap retryBtn;wait 400;tap pauseBtn;wait 30;tap quitBtn;wait 20;tap exitConfirmOkBtn;wait 200");
+
+			// the toggles swap to their off buttons at once
+			string[] firstPause = output.Split("[screen] dialog PauseGameDialog hidden")[0].Split("[show] powerupCountTxt1");
+			Assert.Contains("[show] musicOnBtn", firstPause[1]);
+			Assert.Contains("[show] musicOffBtn", firstPause[2]);
+			Assert.Contains("[show] sfxOffBtn", firstPause[2]);
+			Assert.Equal(3, Regex.Matches(output, "dialog PauseGameDialog shown").Count);
+			string afterRestore = output.Substring(output.IndexOf("Restored"));
+			Assert.Contains("Game Started. Tutorial: False", afterRestore);
+			Assert.Contains("[screen] scene MainMenuUIScene", afterRestore.Substring(afterRestore.IndexOf("Game Started")));
+		}
+
+		/// <summary>Job 14: with the tutorial on, the jump lesson pauses the round and a touch closes its dialog.</summary>
+		[Fact]
+		public void TutorialLessonPausesTheRoundUntilTouched()
+		{
+			saveUser(true, 0, 0, 0);
+
+			string output = playRound("safe", "safe", "wait 300;show;tap 480 300;wait 60;show");
+
+			Assert.Contains("Game Started. Tutorial: True", output);
+			Assert.Contains("[screen] dialog TutorialTapToJumpDialog shown", output);
+			Assert.Contains("[screen] dialog TutorialTapToJumpDialog hidden", output);
+		}
+	}
+}
