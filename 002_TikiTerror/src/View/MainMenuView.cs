@@ -124,8 +124,7 @@ namespace TikiTerror.View
 		
 		void HandleSaleDialogOnFollowPromo (object sender, EventArgs e)
 		{
-			saleDialog.Dispose();
-			ImageAssetTracker.CullUnusedImages();
+			// The dialog still plays out after this; HandleSaleDialogHidden disposes it.
 			// A target with no case here leaves the player on the main menu.
 			switch(promoConfig.Target)
 			{
