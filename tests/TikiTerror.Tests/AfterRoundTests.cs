@@ -22,26 +22,13 @@ namespace TikiTerror.Tests
 		/// </summary>
 		static UserVO saveUser(Action<UserVO> change = null)
 		{
-			if (AppManager.UserController == null)
-				AppManager.Init();
-			GameRun.ClearDocuments();
-			ParseServer.Clear("UserData");
 			ParseServer.Clear("GameConfig");
-			AppManager.UserController.ForceCreateNewUser();
-			UserVO user = AppManager.User;
-			user.isFirstTimeUser = false;
-			user.TutorialEnabled = false;
-			user.Stats.PrevPlayUTC = DateTime.Now;
-			user.Inventory.PowerupInventory[PowerupType.ExtraLives] = 0;
-			if (change != null)
-				change(user);
-			File.WriteAllBytes(AssetPath.LOCAL_USER_STATE, XMLUtil.SerializeAndEncryptObject(GameConfig.LOCAL_DATA_HASH_KEY, user));
-			return user;
-		}
-
-		static UserVO savedUser()
-		{
-			return XMLUtil.DecryptAndDeserializeData<UserVO>(GameConfig.LOCAL_DATA_HASH_KEY, File.ReadAllBytes(AssetPath.LOCAL_USER_STATE));
+			return SavedUser.Save(user =>
+			{
+				user.Inventory.PowerupInventory[PowerupType.ExtraLives] = 0;
+				if (change != null)
+					change(user);
+			});
 		}
 
 		/// <summary>
@@ -113,7 +100,7 @@ namespace TikiTerror.Tests
 			Assert.True(roundJewels > 0 && distance > 0);
 			Assert.Equal(distance, shownNumber(gameOver, "bestDistanceTxt"));
 			Assert.Equal(jewelsBefore + roundJewels, shownNumber(gameOver, "totalJewelsTxt"));
-			UserVO saved = savedUser();
+			UserVO saved = SavedUser.Load();
 			Assert.Equal(jewelsBefore + roundJewels, saved.Inventory.Jewels);
 			Assert.Equal(distance, (int)saved.Stats.FurthestDistanceRun);
 			Assert.Equal(jewelsBefore + roundJewels, remoteInventory().Jewels);
@@ -143,7 +130,7 @@ namespace TikiTerror.Tests
 			Assert.DoesNotMatch("(?m)^False$", cups);
 			after(cups, "[screen] scene GameOverUIScene");
 			// mystery pickups in the round may add a UFO or two
-			Assert.Equal(wins, savedUser().Inventory.PowerupInventory[PowerupType.UFO] / 50);
+			Assert.Equal(wins, SavedUser.Load().Inventory.PowerupInventory[PowerupType.UFO] / 50);
 		}
 
 		/// <summary>
@@ -160,7 +147,7 @@ namespace TikiTerror.Tests
 			Assert.Contains("Achievement Complete: Classic", output);
 			Assert.Contains("Achievement Complete: Shiny", output);
 			Assert.Contains("[screen] dialog AchievementEarnedDialog shown", output);
-			var completed = savedUser().CompletedAchievements;
+			var completed = SavedUser.Load().CompletedAchievements;
 			Assert.Contains(TikiTerror.Achievement.AchievementID.PlayGameInFirstOutfit, completed);
 			Assert.Contains(TikiTerror.Achievement.AchievementID.TotalJewelCount_1, completed);
 			string[] listed = shown(after(output, "[screen] scene AchievementsUIScene"), "nameTxt");
@@ -175,26 +162,11 @@ namespace TikiTerror.Tests
 
 		// ---- rules the jobs rest on ----
 
-		static void initConfig()
-		{
-			if (AppManager.UserController == null)
-				AppManager.Init();
-			try
-			{
-				if (GameConfig.CoreConfig != null)
-					return;
-			}
-			catch (Exception)
-			{
-			}
-			GameConfig.Init();
-		}
-
 		/// <summary>The cups' reward groups, their weights, major flag and rewards, and the odds to win, as configured.</summary>
 		[Fact]
 		public void TikiCupsConfigLookupReadsTheWeightedRewardGroupsAndTheOddsToWin()
 		{
-			initConfig();
+			SavedUser.InitConfig();
 
 			var groups = TikiCupsConfigLookup.GetRewards().ToArray();
 
@@ -213,7 +185,7 @@ namespace TikiTerror.Tests
 		[Fact]
 		public void AchievementTrackersCompleteWhenTheirRulesAreMet()
 		{
-			initConfig();
+			SavedUser.InitConfig();
 			AppManager.UserController.ForceCreateNewUser();
 			var stats = AppManager.User.Stats;
 			var dispatcher = new TikiTerror.Achievement.AchievementDispatcher();

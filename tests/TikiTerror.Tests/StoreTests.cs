@@ -32,17 +32,11 @@ namespace TikiTerror.Tests
 		/// </summary>
 		static void saveReturningUser(int jewels, DateTime prevPlay)
 		{
-			if (AppManager.UserController == null)
-				AppManager.Init();
-			GameRun.ClearDocuments();
-			ParseServer.Clear("UserData");
-			AppManager.UserController.ForceCreateNewUser();
-			UserVO user = AppManager.User;
-			user.isFirstTimeUser = false;
-			user.TutorialEnabled = false;
-			user.Inventory.Jewels = jewels;
-			user.Stats.PrevPlayUTC = prevPlay;
-			File.WriteAllBytes(AssetPath.LOCAL_USER_STATE, XMLUtil.SerializeAndEncryptObject(GameConfig.LOCAL_DATA_HASH_KEY, user));
+			SavedUser.Save(user =>
+			{
+				user.Inventory.Jewels = jewels;
+				user.Stats.PrevPlayUTC = prevPlay;
+			});
 		}
 
 		/// <summary>
@@ -90,11 +84,6 @@ namespace TikiTerror.Tests
 			ParseServer.Post("GameConfig", new JsonObject { ["configData"] = Convert.ToBase64String(data) });
 		}
 
-		static UserVO savedUser()
-		{
-			return XMLUtil.DecryptAndDeserializeData<UserVO>(GameConfig.LOCAL_DATA_HASH_KEY, File.ReadAllBytes(AssetPath.LOCAL_USER_STATE));
-		}
-
 		/// <summary>
 		/// The saved jewels, or -1 while the file is being written.
 		/// </summary>
@@ -102,7 +91,7 @@ namespace TikiTerror.Tests
 		{
 			try
 			{
-				return savedUser().Inventory.Jewels;
+				return SavedUser.Load().Inventory.Jewels;
 			}
 			catch (Exception)
 			{
@@ -126,18 +115,6 @@ namespace TikiTerror.Tests
 			}
 		}
 
-		static void initConfig()
-		{
-			try
-			{
-				GameConfig.Init();
-			}
-			catch (Exception)
-			{
-				// already initialized in this process
-			}
-		}
-
 		[Fact]
 		public void StoreListsItemsBuysWearsAndSendsShortUsersToBuyJewels()
 		{
@@ -158,7 +135,7 @@ namespace TikiTerror.Tests
 			Assert.Equal(2, output.Split("events/ItemStorePurchased").Length - 1);
 			Assert.Contains("YOU NEED MORE JEWELS", output);
 			Assert.Contains("[screen] scene BuyJewelsUIScene", output);
-			UserVO user = savedUser();
+			UserVO user = SavedUser.Load();
 			Assert.Equal(400, user.Inventory.Jewels);
 			Assert.Contains(1u, user.Inventory.MasksOwned);
 			Assert.Equal(0u, user.Inventory.PlayerData.MaskID);
@@ -179,7 +156,7 @@ namespace TikiTerror.Tests
 			Assert.Contains("[screen] dialog JewelConfirmDialog hidden", output);
 			Assert.Contains("PURCHASE FAILED", output);
 			Assert.DoesNotContain("events/JewelStorePurchased", output);
-			Assert.Equal(1000, savedUser().Inventory.Jewels);
+			Assert.Equal(1000, SavedUser.Load().Inventory.Jewels);
 		}
 
 		[Fact]
@@ -188,7 +165,7 @@ namespace TikiTerror.Tests
 			// The game's callbacks run on plain threads, as on the device, not on the test framework's.
 			SynchronizationContext.SetSynchronizationContext(null);
 			saveReturningUser(1000, DateTime.Now);
-			initConfig();
+			SavedUser.InitConfig();
 			if (Director.Instance == null)
 				Director.Initialize(500, 400, new GraphicsContext());
 			InAppPurchaseDialog.TestPaid = true;
@@ -267,7 +244,7 @@ namespace TikiTerror.Tests
 		[Fact]
 		public void StorePricesTakeTheDiscountOffTruncated()
 		{
-			initConfig();
+			SavedUser.InitConfig();
 			StoreItemVO fireMask = StoreItemLookup.GetAllMasks().Single(m => m.ID == 1);
 			Assert.Equal(500u, fireMask.ActualPrice);
 			Assert.Equal(120u, new StoreItemVO { JewelValue = 150, Discount = 0.2f }.ActualPrice);
@@ -277,7 +254,7 @@ namespace TikiTerror.Tests
 		[Fact]
 		public void JewelPacksCreditTheirJewelsPlusTheBonusAndUnknownLabelsThrow()
 		{
-			initConfig();
+			SavedUser.InitConfig();
 			Assert.Equal(100, JewelConfigLookup.GetJewelPackConfig("jewels_small").ActualJewelValue);
 			Assert.Equal(385, JewelConfigLookup.GetJewelPackConfig("jewels_medium").ActualJewelValue);
 			Assert.Equal(1750, JewelConfigLookup.GetJewelPackConfig("jewels_huge").ActualJewelValue);
@@ -288,7 +265,7 @@ namespace TikiTerror.Tests
 		[Fact]
 		public void PromoIsOffInThePackagedConfigAndItsImagesAreCachedByFileName()
 		{
-			initConfig();
+			SavedUser.InitConfig();
 			Assert.False(PromoConfigLookup.IsPromoEnabled);
 			var promo = new PromoConfigVO { AppStartImgPath = "http://127.0.0.1:8080/a/sale.png", PauseGameImgPath = "http://127.0.0.1:8080/a/pause.png" };
 			Assert.Equal("/Documents/imgCache/promo/sale.png", promo.LocalAppStartImgPath);
