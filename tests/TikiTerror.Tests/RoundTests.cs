@@ -79,13 +79,12 @@ namespace TikiTerror.Tests
 			saveUser(false, 0, 0, 0, u => { u.Stats.TotalGlideDistance = 99; u.Stats.TotalSlideDistance = 99; });
 
 			string output = playRound("safe", "safe",
-				"down 480 300;wait 10;up;wait 3;swipe 300 300 700 300;wait 40;swipe 480 100 480 450;wait 40;"
+				"down 480 300;wait 10;up;wait 3;swipe 300 300 700 300;wait 90;swipe 480 100 480 450;wait 40;"
 				+ "tap pauseBtn;wait 30;show;tap resumeBtn;wait 40;"
-				+ "press Up;wait 5;release Up;press Right;wait 20;release Right;wait 40;press Down;wait 30;release Down;"
-				+ "tap pauseBtn;wait 30;show");
+				+ "wait 60;tap pauseBtn;wait 30;show");
 
 			Assert.Contains("Game Started. Tutorial: False", output);
-			// a glide starts only in the air: the held touch jumped, the swipe glided (Glider: 100 m glided)
+			// a glide starts only in the air: the held touch jumped, the swipe glided (Glider: 100 m glided); a slide once landed
 			Assert.Contains("Player Swipe Right", output);
 			Assert.Contains("Achievement Complete: Glider", output);
 			Assert.Contains("Player Swipe Bottom", output);
@@ -95,6 +94,19 @@ namespace TikiTerror.Tests
 			Assert.True(distances[0] > 0 && distances[1] > distances[0], string.Join(",", distances));
 		}
 
+		/// <summary>Job 8: the pad: Triangle jumps, Circle glides in the air, Down slides.</summary>
+		[Fact]
+		public void PadButtonsJumpGlideAndSlide()
+		{
+			saveUser(false, 0, 0, 0, u => { u.Stats.TotalGlideDistance = 99; u.Stats.TotalSlideDistance = 99; });
+
+			string output = playRound("safe", "safe", "press Triangle;wait 5;press Circle;wait 20;release Circle;release Triangle;wait 40;press Down;wait 30;release Down;wait 10");
+
+			Assert.Contains("Achievement Complete: Glider", output);
+			Assert.Contains("Achievement Complete: Slider", output);
+			Assert.DoesNotContain("Player Swipe", output);
+		}
+
 		/// <summary>The HUD powerup counts (slots 1, 2, 3) at each `show`.</summary>
 		static int[][] powerupCounts(string output)
 		{
@@ -102,7 +114,7 @@ namespace TikiTerror.Tests
 			return Enumerable.Range(0, slots[0].Length).Select(i => slots.Select(s => int.Parse(s[i])).ToArray()).ToArray();
 		}
 
-		/// <summary>Job 9: the pickups piece: jewels count, the multiplier shows its icon, the mystery powerup adds one.</summary>
+		/// <summary>Job 9 and 11: the pickups piece: jewels count, the multiplier shows its icon, the mystery powerup adds one; the volcano rocks fly.</summary>
 		[Fact]
 		public void PickupsTakeTheirEffect()
 		{
@@ -114,6 +126,8 @@ namespace TikiTerror.Tests
 			Assert.Contains("[show] jewelMultiplierImg", output);
 			int[][] counts = powerupCounts(output);
 			Assert.Equal(4, counts.Last().Sum());
+			// the volcano rocks trigger launches three rocks (each prints its fall angle)
+			Assert.Equal(3, Regex.Matches(output, "^-?\\d+\\.\\d+$", RegexOptions.Multiline).Count);
 		}
 
 		/// <summary>Job 10: UFO and Hand of God from the HUD are used up; a button with none left does nothing.</summary>
@@ -148,6 +162,43 @@ namespace TikiTerror.Tests
 			string afterNo = output.Substring(output.LastIndexOf("dialog ExtraLivesDialog hidden"));
 			Assert.Contains("events/GameSessionCompleted", afterNo);
 			Assert.DoesNotContain("Game Started", afterNo);
+		}
+
+		/// <summary>
+		/// Job 11: each pit kills with its own cause, as printed (a gap, the lava floor, the spike floor: a jump clears
+		/// the lava floor so the spike floor comes next), and the pit deaths count towards their achievements.
+		/// </summary>
+		[Fact]
+		public void PitsKillWithTheirOwnCause()
+		{
+			saveUser(false, 0, 0, 3, u => { u.Stats.TotalLavaPitDeaths = 4; u.Stats.TotalSpikePitDeaths = 4; });
+
+			// the gap is in the start segment; after each continue the runner goes on from a safe segment to the pits
+			string output = playRound("piece_gap", "piece_pits",
+				"wait 300;tap yesBtn;wait 215;press Up;wait 12;release Up;wait 350;tap yesBtn;wait 580");
+
+			string[] deaths = Regex.Matches(output, "^(\\w+ )*Dead$", RegexOptions.Multiline).Select(m => m.Value).ToArray();
+			Assert.Equal(new[] { "Pit Dead", "Spike Pit Dead", "Lava Pit Dead" }, deaths);
+			Assert.Contains("Achievement Complete: Spiked", output);
+			Assert.Contains("Achievement Complete: Lava Bath", output);
+		}
+
+		/// <summary>
+		/// Job 11: the lava and spike pit hazards trip (burned, impaled: their achievements), the trips slow the
+		/// runner until the lava catches and eats him; with no lives left the round ends.
+		/// </summary>
+		[Fact]
+		public void HazardsTripAndTheLavaEatsTheRunner()
+		{
+			saveUser(false, 0, 0, 0, u => { u.Stats.TotalTimesBurned = 9; u.Stats.TotalTimesImpaled = 9; });
+
+			string output = playRound("safe", "piece_hazards_b", "wait 1200");
+
+			Assert.Contains("Achievement Complete: Hot Seat", output);
+			Assert.Contains("Achievement Complete: Pincushion", output);
+			Assert.Contains("Lava Dead\nGame Stopped", output);
+			Assert.DoesNotContain("Pit Dead", output);
+			Assert.Contains("events/GameSessionCompleted", output.Substring(output.IndexOf("Lava Dead")));
 		}
 
 		/// <summary>Job 13: pause by button and by restore; resume; the toggles; quit to the main menu.</summary>
