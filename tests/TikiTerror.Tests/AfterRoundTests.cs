@@ -31,37 +31,9 @@ namespace TikiTerror.Tests
 			});
 		}
 
-		/// <summary>
-		/// Plays a round from the main menu on startSegment (laid twice) then the given pieces, with the copy of
-		/// the packaged game config beside the program changed for the run (levels, then `change`).
-		/// </summary>
-		static string playRound(string startSegment, string pieces, string script, Func<string, string> change = null)
-		{
-			string configPath = Path.Combine(AppContext.BaseDirectory, "Application", "assets", "config", "GameConfig.xml");
-			string config = File.ReadAllText(configPath);
-			try
-			{
-				string levelPieces = string.Concat(pieces.Split(',').Select(p => "<LevelPiece>" + p + ".xml</LevelPiece>"));
-				string changed = Regex.Replace(config, "<LevelPieces path=\"levels/\" startSegment=\"start.xml\"(.*?)>.*?</LevelPieces>",
-					"<LevelPieces path=\"levels/\" startSegment=\"" + startSegment + ".xml\"$1>" + levelPieces + "</LevelPieces>", RegexOptions.Singleline);
-				File.WriteAllText(configPath, change == null ? changed : change(changed));
-				return GameRun.Run("wait 200;tap playBtn;wait 300;" + script);
-			}
-			finally
-			{
-				File.WriteAllText(configPath, config);
-			}
-		}
-
-		/// <summary>The text of each visible widget of that name printed by `show`, in order.</summary>
-		static string[] shown(string output, string name)
-		{
-			return Regex.Matches(output, "\\[show\\] " + name + " \\w+ \\S+ \\S+ \"(.*)\"").Select(m => m.Groups[1].Value).ToArray();
-		}
-
 		static int shownNumber(string output, string name, int index = 0)
 		{
-			return int.Parse(Regex.Match(shown(output, name)[index], "\\d+").Value);
+			return int.Parse(Regex.Match(GameRun.Shown(output, name)[index], "\\d+").Value);
 		}
 
 		static string after(string output, string line)
@@ -88,7 +60,7 @@ namespace TikiTerror.Tests
 		{
 			int jewelsBefore = saveUser(u => u.Inventory.Jewels = 7).Inventory.Jewels;
 
-			string output = playRound("safe", "piece_walls",
+			string output = GameRun.PlayRound("safe", "piece_walls",
 				"wait 1100;show;"
 				+ "tap tikiHutBtn;wait 90;tap backBtn;wait 90;tap buyPowerupsBtn;wait 90;tap backBtn;wait 90;"
 				+ "tap buyJewelsBtn;wait 90;tap closeBtn;wait 90;tap rewardsBtn;wait 90;tap closeBtn;wait 90;"
@@ -118,7 +90,7 @@ namespace TikiTerror.Tests
 		{
 			saveUser(u => u.Inventory.PowerupInventory[PowerupType.UFO] = 0);
 
-			string output = playRound("piece_pickups", "piece_walls",
+			string output = GameRun.PlayRound("piece_pickups", "piece_walls",
 				"wait 900;" + string.Concat(Enumerable.Repeat("tap noBtn;wait 60;tap cup2;wait 60;", 25)),
 				config => Regex.Replace(config.Replace("<OddsToWin>0.5</OddsToWin>", "<OddsToWin>1</OddsToWin>"),
 					"<Rewards>.*?</Rewards>", "<Rewards><RewardGroup odds=\"1\" isMajor=\"false\"><Reward type=\"Powerup_UFO\" quantity=\"50\"/></RewardGroup></Rewards>",
@@ -142,7 +114,7 @@ namespace TikiTerror.Tests
 		{
 			saveUser(u => u.Stats.TotalJewelsCollected = 98);
 
-			string output = playRound("safe", "piece_walls", "wait 1350;tap achievementsBtn;wait 60;show;tap backBtn;wait 90");
+			string output = GameRun.PlayRound("safe", "piece_walls", "wait 1350;tap achievementsBtn;wait 60;show;tap backBtn;wait 90");
 
 			Assert.Contains("Achievement Complete: Classic", output);
 			Assert.Contains("Achievement Complete: Shiny", output);
@@ -150,7 +122,7 @@ namespace TikiTerror.Tests
 			var completed = SavedUser.Load().CompletedAchievements;
 			Assert.Contains(TikiTerror.Achievement.AchievementID.PlayGameInFirstOutfit, completed);
 			Assert.Contains(TikiTerror.Achievement.AchievementID.TotalJewelCount_1, completed);
-			string[] listed = shown(after(output, "[screen] scene AchievementsUIScene"), "nameTxt");
+			string[] listed = GameRun.Shown(after(output, "[screen] scene AchievementsUIScene"), "nameTxt");
 			Assert.Contains("Classic", listed);
 			Assert.Contains("Shiny", listed);
 			Assert.DoesNotContain("Ascetic", listed);

@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -53,6 +55,35 @@ namespace TikiTerror.Tests
 				File.WriteAllText(Path.Combine(AppContext.BaseDirectory, "last-run.txt"), text + "\n--- stderr ---\n" + error.Result);
 				return text;
 			}
+		}
+
+		/// <summary>
+		/// Plays a round from the main menu on startSegment (laid twice) then the given pieces, with the copy of
+		/// the packaged game config beside the program changed for the run (levels, then `change`).
+		/// </summary>
+		public static string PlayRound(string startSegment, string pieces, string script, Func<string, string> change = null)
+		{
+			ParseServer.Clear("GameConfig");
+			string configPath = Path.Combine(AppContext.BaseDirectory, "Application", "assets", "config", "GameConfig.xml");
+			string config = File.ReadAllText(configPath);
+			try
+			{
+				string levelPieces = string.Concat(pieces.Split(',').Select(p => "<LevelPiece>" + p + ".xml</LevelPiece>"));
+				string changed = Regex.Replace(config, "<LevelPieces path=\"levels/\" startSegment=\"start.xml\"(.*?)>.*?</LevelPieces>",
+					"<LevelPieces path=\"levels/\" startSegment=\"" + startSegment + ".xml\"$1>" + levelPieces + "</LevelPieces>", RegexOptions.Singleline);
+				File.WriteAllText(configPath, change == null ? changed : change(changed));
+				return Run("wait 200;tap playBtn;wait 300;" + script);
+			}
+			finally
+			{
+				File.WriteAllText(configPath, config);
+			}
+		}
+
+		/// <summary>The text of each visible widget of that name printed by `show`, in order.</summary>
+		public static string[] Shown(string output, string name)
+		{
+			return Regex.Matches(output, "\\[show\\] " + name + " \\w+ \\S+ \\S+ \"(.*)\"").Select(m => m.Groups[1].Value).ToArray();
 		}
 	}
 }

@@ -20,56 +20,15 @@ namespace TikiTerror.Tests
 		/// </summary>
 		static void saveUser(bool tutorial, int ufos, int handsOfGod, int extraLives, Action<UserVO> change = null)
 		{
-			if (AppManager.UserController == null)
-				AppManager.Init();
-			GameRun.ClearDocuments();
-			ParseServer.Clear("UserData");
-			AppManager.UserController.ForceCreateNewUser();
-			UserVO user = AppManager.User;
-			user.isFirstTimeUser = false;
-			user.TutorialEnabled = tutorial;
-			user.Stats.PrevPlayUTC = DateTime.Now;
-			user.Inventory.PowerupInventory[PowerupType.UFO] = ufos;
-			user.Inventory.PowerupInventory[PowerupType.HandOfGod] = handsOfGod;
-			user.Inventory.PowerupInventory[PowerupType.ExtraLives] = extraLives;
-			if (change != null)
-				change(user);
-			File.WriteAllBytes(AssetPath.LOCAL_USER_STATE, XMLUtil.SerializeAndEncryptObject(GameConfig.LOCAL_DATA_HASH_KEY, user));
-		}
-
-		/// <summary>The user state the program saved, read back with the game's own code.</summary>
-		static UserVO savedUser()
-		{
-			return XMLUtil.DecryptAndDeserializeData<UserVO>(GameConfig.LOCAL_DATA_HASH_KEY, File.ReadAllBytes(AssetPath.LOCAL_USER_STATE));
-		}
-
-		/// <summary>
-		/// Plays a round from the main menu (playBtn, then the 3 s start and the fall in) with the script, on a
-		/// level made of startSegment (laid twice) then the given pieces only: the copy of the packaged game
-		/// config beside the program is swapped for the run, so what the runner meets is known.
-		/// </summary>
-		static string playRound(string startSegment, string pieces, string script)
-		{
-			ParseServer.Clear("GameConfig");
-			string configPath = Path.Combine(AppContext.BaseDirectory, "Application", "assets", "config", "GameConfig.xml");
-			string config = File.ReadAllText(configPath);
-			try
+			SavedUser.Save(user =>
 			{
-				string levelPieces = string.Concat(pieces.Split(',').Select(p => "<LevelPiece>" + p + ".xml</LevelPiece>"));
-				File.WriteAllText(configPath, Regex.Replace(config, "<LevelPieces path=\"levels/\" startSegment=\"start.xml\"(.*?)>.*?</LevelPieces>",
-					"<LevelPieces path=\"levels/\" startSegment=\"" + startSegment + ".xml\"$1>" + levelPieces + "</LevelPieces>", RegexOptions.Singleline));
-				return GameRun.Run("wait 200;tap playBtn;wait 300;" + script);
-			}
-			finally
-			{
-				File.WriteAllText(configPath, config);
-			}
-		}
-
-		/// <summary>The text of each visible label of that name printed by `show`, in order.</summary>
-		static string[] shown(string output, string name)
-		{
-			return Regex.Matches(output, "\\[show\\] " + name + " \\w+ \\S+ \\S+ \"(.*)\"").Select(m => m.Groups[1].Value).ToArray();
+				user.TutorialEnabled = tutorial;
+				user.Inventory.PowerupInventory[PowerupType.UFO] = ufos;
+				user.Inventory.PowerupInventory[PowerupType.HandOfGod] = handsOfGod;
+				user.Inventory.PowerupInventory[PowerupType.ExtraLives] = extraLives;
+				if (change != null)
+					change(user);
+			});
 		}
 
 		/// <summary>Job 8: the touch and the pad move the runner; the distance shown in the pause dialog grows.</summary>
@@ -78,7 +37,7 @@ namespace TikiTerror.Tests
 		{
 			saveUser(false, 0, 0, 0, u => { u.Stats.TotalGlideDistance = 99; u.Stats.TotalSlideDistance = 99; });
 
-			string output = playRound("safe", "safe",
+			string output = GameRun.PlayRound("safe", "safe",
 				"down 480 300;wait 10;up;wait 3;swipe 300 300 700 300;wait 90;swipe 480 100 480 450;wait 40;"
 				+ "tap pauseBtn;wait 30;show;tap resumeBtn;wait 40;"
 				+ "wait 60;tap pauseBtn;wait 30;show");
@@ -89,7 +48,7 @@ namespace TikiTerror.Tests
 			Assert.Contains("Achievement Complete: Glider", output);
 			Assert.Contains("Player Swipe Bottom", output);
 			Assert.Contains("Achievement Complete: Slider", output);
-			uint[] distances = shown(output, "distanceTxt").Select(t => uint.Parse(Regex.Match(t, "\\d+").Value)).ToArray();
+			uint[] distances = GameRun.Shown(output, "distanceTxt").Select(t => uint.Parse(Regex.Match(t, "\\d+").Value)).ToArray();
 			Assert.Equal(2, distances.Length);
 			Assert.True(distances[0] > 0 && distances[1] > distances[0], string.Join(",", distances));
 		}
@@ -100,7 +59,7 @@ namespace TikiTerror.Tests
 		{
 			saveUser(false, 0, 0, 0, u => { u.Stats.TotalGlideDistance = 99; u.Stats.TotalSlideDistance = 99; });
 
-			string output = playRound("safe", "safe", "press Triangle;wait 5;press Circle;wait 20;release Circle;release Triangle;wait 40;press Down;wait 30;release Down;wait 10");
+			string output = GameRun.PlayRound("safe", "safe", "press Triangle;wait 5;press Circle;wait 20;release Circle;release Triangle;wait 40;press Down;wait 30;release Down;wait 10");
 
 			Assert.Contains("Achievement Complete: Glider", output);
 			Assert.Contains("Achievement Complete: Slider", output);
@@ -110,7 +69,7 @@ namespace TikiTerror.Tests
 		/// <summary>The HUD powerup counts (slots 1, 2, 3) at each `show`.</summary>
 		static int[][] powerupCounts(string output)
 		{
-			string[][] slots = new[] { 1, 2, 3 }.Select(n => shown(output, "powerupCountTxt" + n)).ToArray();
+			string[][] slots = new[] { 1, 2, 3 }.Select(n => GameRun.Shown(output, "powerupCountTxt" + n)).ToArray();
 			return Enumerable.Range(0, slots[0].Length).Select(i => slots.Select(s => int.Parse(s[i])).ToArray()).ToArray();
 		}
 
@@ -120,7 +79,7 @@ namespace TikiTerror.Tests
 		{
 			saveUser(false, 1, 1, 1, u => u.Stats.TotalJewelsCollected = 99);
 
-			string output = playRound("safe", "piece_pickups", "wait 240;show;wait 240;show");
+			string output = GameRun.PlayRound("safe", "piece_pickups", "wait 240;show;wait 240;show");
 
 			Assert.Contains("Achievement Complete: Shiny", output);
 			Assert.Contains("[show] jewelMultiplierImg", output);
@@ -136,7 +95,7 @@ namespace TikiTerror.Tests
 		{
 			saveUser(false, 1, 1, 0);
 
-			string output = playRound("safe", "safe", "show;tap powerup2;wait 400;show;tap powerup1;wait 300;show;tap powerup2;wait 60;show");
+			string output = GameRun.PlayRound("safe", "safe", "show;tap powerup2;wait 400;show;tap powerup1;wait 300;show;tap powerup2;wait 60;show");
 
 			int[][] counts = powerupCounts(output);
 			Assert.Equal(new[] { 1, 1, 0 }, counts[0]);
@@ -152,11 +111,11 @@ namespace TikiTerror.Tests
 		{
 			saveUser(false, 0, 0, 2);
 
-			string output = playRound("safe", "piece_walls", "wait 600;show;tap yesBtn;wait 60;show;wait 600;show;tap noBtn;wait 60");
+			string output = GameRun.PlayRound("safe", "piece_walls", "wait 600;show;tap yesBtn;wait 60;show;wait 600;show;tap noBtn;wait 60");
 
 			// each death stops the round; the dialog offers the lives left; yes continues with one fewer, no ends the round
 			Assert.Equal(2, Regex.Matches(output, "Wall Dead\nGame Stopped").Count);
-			Assert.Equal(new[] { "2", "1" }, shown(output, "livesRemainingTxt").Distinct());
+			Assert.Equal(new[] { "2", "1" }, GameRun.Shown(output, "livesRemainingTxt").Distinct());
 			Assert.Equal(2, Regex.Matches(output, "Game Started. Tutorial: False").Count);
 			Assert.Equal(new[] { 0, 0, 1 }, powerupCounts(output)[1]);
 			string afterNo = output.Substring(output.LastIndexOf("dialog ExtraLivesDialog hidden"));
@@ -174,7 +133,7 @@ namespace TikiTerror.Tests
 			saveUser(false, 0, 0, 3, u => { u.Stats.TotalLavaPitDeaths = 4; u.Stats.TotalSpikePitDeaths = 4; });
 
 			// the gap is in the start segment; after each continue the runner goes on from a safe segment to the pits
-			string output = playRound("piece_gap", "piece_pits",
+			string output = GameRun.PlayRound("piece_gap", "piece_pits",
 				"wait 300;tap yesBtn;wait 215;press Up;wait 12;release Up;wait 350;tap yesBtn;wait 580");
 
 			string[] deaths = Regex.Matches(output, "^(\\w+ )*Dead$", RegexOptions.Multiline).Select(m => m.Value).ToArray();
@@ -192,7 +151,7 @@ namespace TikiTerror.Tests
 		{
 			saveUser(false, 0, 0, 0, u => { u.Stats.TotalTimesBurned = 9; u.Stats.TotalTimesImpaled = 9; });
 
-			string output = playRound("safe", "piece_hazards_b", "wait 1200");
+			string output = GameRun.PlayRound("safe", "piece_hazards_b", "wait 1200");
 
 			Assert.Contains("Achievement Complete: Hot Seat", output);
 			Assert.Contains("Achievement Complete: Pincushion", output);
@@ -207,7 +166,7 @@ namespace TikiTerror.Tests
 		{
 			saveUser(false, 0, 0, 0);
 
-			string output = playRound("safe", "safe", "tap pauseBtn;wait 30;show;tap musicOnBtn;wait 10;tap sfxOnBtn;wait 10;show;tap resumeBtn;wait 90;"
+			string output = GameRun.PlayRound("safe", "safe", "tap pauseBtn;wait 30;show;tap musicOnBtn;wait 10;tap sfxOnBtn;wait 10;show;tap resumeBtn;wait 90;"
 				+ "minimize;wait 10;restore;wait 30;tap retryBtn;wait 400;tap pauseBtn;wait 30;tap quitBtn;wait 20;tap exitConfirmOkBtn;wait 200");
 
 			// the toggles swap to their off buttons at once
@@ -227,7 +186,7 @@ namespace TikiTerror.Tests
 		{
 			saveUser(true, 0, 0, 0);
 
-			string output = playRound("safe", "safe", "wait 300;show;tap 480 300;wait 60;show");
+			string output = GameRun.PlayRound("safe", "safe", "wait 300;show;tap 480 300;wait 60;show");
 
 			Assert.Contains("Game Started. Tutorial: True", output);
 			Assert.Contains("[screen] dialog TutorialTapToJumpDialog shown", output);
