@@ -102,7 +102,11 @@ namespace TikiTerror.Tests
 			Assert.DoesNotMatch("(?m)^False$", cups);
 			after(cups, "[screen] scene GameOverUIScene");
 			// mystery pickups in the round may add a UFO or two
-			Assert.Equal(wins, SavedUser.Load().Inventory.PowerupInventory[PowerupType.UFO] / 50);
+			UserVO saved = SavedUser.Load();
+			Assert.Equal(wins, saved.Inventory.PowerupInventory[PowerupType.UFO] / 50);
+			// the round's other pickups were each taken: boost, dynamite, invincibility, surfboard, the token
+			Assert.Equal(new uint[] { 1, 1, 1, 1, 1 }, new[] { saved.Stats.TotalBoostsCollected, saved.Stats.TotalDynamiteCollected,
+				saved.Stats.TotalAlienInvincibilityCollected, saved.Stats.TotalSurfboardsCollected, saved.Stats.TotalTikiCupsTokensCollected }.Select(n => System.Math.Min(n, 1u)));
 		}
 
 		/// <summary>
