@@ -91,17 +91,9 @@ namespace Sce.PlayStation.HighLevel.UI
 		public ImageAsset(string filePath, bool asynchronous)
 		{
 			FilePath = filePath;
-			using (FileStream stream = File.OpenRead(filePath))
-			{
-				byte[] header = new byte[24];
-				int read = stream.Read(header, 0, header.Length);
-				// PNG: 8-byte signature, then the IHDR chunk whose data starts with width and height (big-endian).
-				if (read == 24 && header[0] == 0x89 && header[1] == (byte)'P' && header[2] == (byte)'N' && header[3] == (byte)'G')
-				{
-					Width = (header[16] << 24) | (header[17] << 16) | (header[18] << 8) | header[19];
-					Height = (header[20] << 24) | (header[21] << 16) | (header[22] << 8) | header[23];
-				}
-			}
+			ImageSize size = PngHeader.Read(File.ReadAllBytes(filePath));
+			Width = size.Width;
+			Height = size.Height;
 		}
 
 		public void Dispose()
