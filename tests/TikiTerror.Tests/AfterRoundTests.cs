@@ -43,12 +43,6 @@ namespace TikiTerror.Tests
 			return output.Substring(at + line.Length);
 		}
 
-		static UserInventoryVO remoteInventory()
-		{
-			JsonNode record = Assert.Single(ParseServer.Query("UserData"));
-			return XMLUtil.DecryptAndDeserializeData<UserInventoryVO>(GameConfig.REMOTE_DATA_HASH_KEY, Convert.FromBase64String((string)record["inventoryData"]));
-		}
-
 		// ---- jobs, run from the program ----
 
 		/// <summary>
@@ -75,7 +69,7 @@ namespace TikiTerror.Tests
 			UserVO saved = SavedUser.Load();
 			Assert.Equal(jewelsBefore + roundJewels, saved.Inventory.Jewels);
 			Assert.Equal(distance, (int)saved.Stats.FurthestDistanceRun);
-			Assert.Equal(jewelsBefore + roundJewels, remoteInventory().Jewels);
+			Assert.Equal(jewelsBefore + roundJewels, SavedUser.LoadRemote(Assert.Single(ParseServer.Query("UserData"))).Jewels);
 			string[] screens = Regex.Matches(gameOver, "\\[screen\\] scene (\\w+)").Select(m => m.Groups[1].Value).ToArray();
 			Assert.Equal(new[] { "StoreUIScene", "GameOverUIScene", "StoreUIScene", "GameOverUIScene", "BuyJewelsUIScene", "GameOverUIScene",
 				"DailyRewardsUIScene", "GameOverUIScene", "SettingsUIScene", "GameOverUIScene", "Scene", "PreLoadUIScene", "GameUIScene" }, screens);

@@ -2,6 +2,8 @@ using System;
 using System.Net.Http;
 using System.Text;
 using System.Text.Json.Nodes;
+using elsavex.Security.Crypto;
+using TikiTerror.Config;
 
 namespace TikiTerror.Tests
 {
@@ -35,6 +37,17 @@ namespace TikiTerror.Tests
 		public static void Post(string className, JsonObject record)
 		{
 			client.Send(request(HttpMethod.Post, "classes/" + className, record.ToJsonString())).EnsureSuccessStatusCode();
+		}
+
+		/// <summary>
+		/// Replaces the GameConfig records with one holding this config XML, encrypted with the game's remote key
+		/// as the game reads it.
+		/// </summary>
+		public static void PostGameConfig(string xml)
+		{
+			Clear("GameConfig");
+			byte[] encrypted = AESHasher.Encrypt(GameConfig.REMOTE_DATA_HASH_KEY, Encoding.UTF8.GetBytes(xml));
+			Post("GameConfig", new JsonObject { ["configData"] = Convert.ToBase64String(encrypted) });
 		}
 
 		public static void Clear(string className)

@@ -41,16 +41,16 @@ namespace TikiTerror.Tests
 			Assert.Contains("Creating new user entry on Server", first);
 			var record = Assert.Single(ParseServer.Query("UserData"));
 			Assert.Equal(AppManager.USER_ID, (string)record["userId"]);
-			Assert.Equal(loadLocalUser().Inventory.Jewels, remoteInventory(record).Jewels);
+			Assert.Equal(SavedUser.Load().Inventory.Jewels, SavedUser.LoadRemote(record).Jewels);
 
 			ParseServer.Clear("UserData");
-			var newer = loadLocalUser().Inventory;
+			var newer = SavedUser.Load().Inventory;
 			newer.Jewels = 4321;
 			postInventory(newer);
 			string second = GameRun.Run("wait 240;tap skipBtn;wait 60");
 
 			Assert.Contains("Server inventory is newer. Overwriting local", second);
-			Assert.Equal(4321, loadLocalUser().Inventory.Jewels);
+			Assert.Equal(4321, SavedUser.Load().Inventory.Jewels);
 		}
 
 		[Fact]
@@ -58,7 +58,6 @@ namespace TikiTerror.Tests
 		{
 			GameRun.ClearDocuments();
 			ParseServer.Clear("UserData");
-			ParseServer.Clear("GameConfig");
 			// the packaged config with its first daily reward changed: one entry current, one expired that started later
 			var manifest = XDocument.Load(Path.Combine(AppContext.BaseDirectory, "Application/assets/config/GameConfig.xml"));
 			var current = manifest.Root.Element("GameConfig");
@@ -68,8 +67,7 @@ namespace TikiTerror.Tests
 			expired.SetAttributeValue("startDate", DateTime.UtcNow.AddHours(-3).ToString("yyyy-MM-ddTHH:mm:ssZ"));
 			expired.SetAttributeValue("endDate", DateTime.UtcNow.AddHours(-1).ToString("yyyy-MM-ddTHH:mm:ssZ"));
 			manifest.Root.Add(expired);
-			byte[] encrypted = AESHasher.Encrypt(GameConfig.REMOTE_DATA_HASH_KEY, Encoding.UTF8.GetBytes(manifest.ToString()));
-			ParseServer.Post("GameConfig", new JsonObject { ["configData"] = Convert.ToBase64String(encrypted) });
+			ParseServer.PostGameConfig(manifest.ToString());
 			try
 			{
 				string output = GameRun.Run("wait 240");
@@ -80,7 +78,7 @@ namespace TikiTerror.Tests
 				string cachedXml = Encoding.UTF8.GetString(AESHasher.Decrypt(GameConfig.LOCAL_DATA_HASH_KEY, cached));
 				Assert.Equal(2, XDocument.Parse(cachedXml).Root.Elements("GameConfig").Count());
 				// a new user's day-0 reward comes from the selected entry
-				Assert.Equal(777, loadLocalUser().Inventory.Jewels);
+				Assert.Equal(777, SavedUser.Load().Inventory.Jewels);
 			}
 			finally
 			{
@@ -92,8 +90,7 @@ namespace TikiTerror.Tests
 		[Fact]
 		public void AppOpenedAndStoreEventsReachTheServer()
 		{
-			prepareUser(user => { });
-			ParseServer.Clear("UserData");
+			SavedUser.Save();
 			using (var recorder = new ParseRecorder())
 			{
 				string output = GameRun.Run("wait 240;tap tikiHutBtn;wait 540", parseServerUrl: recorder.Url);
@@ -107,7 +104,7 @@ namespace TikiTerror.Tests
 		[Fact]
 		public void WithoutServerTheNoInternetDialogRetriesThenContinuesToTheMainMenu()
 		{
-			prepareUser(user => { });
+			SavedUser.Save();
 
 			string output = GameRun.Run("wait 120;tap retryBtn;wait 120;tap continueBtn;wait 240", parseServerUrl: "http://127.0.0.1:9/1/");
 
@@ -119,13 +116,13 @@ namespace TikiTerror.Tests
 		[Fact]
 		public void DailyRewardIsEarnedShownCreditedAndSaved()
 		{
-			var controller = prepareUser(user =>
+			SavedUser.Save(user =>
 			{
 				user.Stats.PrevPlayUTC = DateTime.Now.AddDays(-1);
 				user.Stats.ConsecutiveDaysPlayed = 2;
 				user.Inventory.Jewels = 100;
 			});
-			ParseServer.Clear("UserData");
+			var controller = AppManager.UserController;
 			ParseServer.Clear("GameConfig");
 			postInventory(controller.User.Inventory);
 			string objectId = (string)ParseServer.Query("UserData")[0]["objectId"];
@@ -136,20 +133,19 @@ namespace TikiTerror.Tests
 			// shown at start, then again from the main menu's rewardsBtn
 			Assert.Equal(2, count(output, "[screen] scene DailyRewardsUIScene"));
 			Assert.Equal(2, output.Split('\n').Count(l => l.StartsWith("[show] quantityTxt ") && l.EndsWith("\"x40\"")));
-			var user = loadLocalUser();
+			var user = SavedUser.Load();
 			Assert.Equal(140, user.Inventory.Jewels);
 			Assert.Equal(40, user.LastRewardEarned.DailyJewels);
 			Assert.Equal(3u, user.Stats.ConsecutiveDaysPlayed);
 			var record = Assert.Single(ParseServer.Query("UserData"));
 			Assert.Equal(objectId, (string)record["objectId"]);
-			Assert.Equal(140, remoteInventory(record).Jewels);
+			Assert.Equal(140, SavedUser.LoadRemote(record).Jewels);
 		}
 
 		[Fact]
 		public void WithoutTimeServerNoDailyRewardAndTheStartGoesOn()
 		{
-			prepareUser(user => user.Stats.PrevPlayUTC = DateTime.Now.AddDays(-1));
-			ParseServer.Clear("UserData");
+			SavedUser.Save(user => user.Stats.PrevPlayUTC = DateTime.Now.AddDays(-1));
 
 			string output = withNtpServer("127.0.0.1:9", () => GameRun.Run("wait 300"));
 
@@ -163,9 +159,9 @@ namespace TikiTerror.Tests
 		[Fact]
 		public void SyncPullsANewerServerCopyPushesANewerLocalOneAndLeavesEqualOnes()
 		{
-			var controller = prepareUser(user => { });
+			SavedUser.Save();
+			var controller = AppManager.UserController;
 
-			ParseServer.Clear("UserData");
 			Assert.Equal(SyncUserInventoryResult.DidNothing, sync(controller));
 
 			controller.User.Inventory.Jewels = 500;
@@ -182,7 +178,7 @@ namespace TikiTerror.Tests
 			Assert.Equal(SyncUserInventoryResult.PushedLocalInventory, sync(controller));
 			var record = Assert.Single(ParseServer.Query("UserData"));
 			Assert.Equal(objectId, (string)record["objectId"]);
-			Assert.Equal(600, remoteInventory(record).Jewels);
+			Assert.Equal(600, SavedUser.LoadRemote(record).Jewels);
 		}
 
 		[Fact]
@@ -264,38 +260,6 @@ namespace TikiTerror.Tests
 		}
 
 		// ---- helpers ----
-
-		/// <summary>
-		/// Clears Documents and saves a returning user (intro seen, last play now) through the game's own
-		/// UserController and XMLUtil, after change.
-		/// </summary>
-		static UserController prepareUser(Action<UserVO> change)
-		{
-			GameRun.ClearDocuments();
-			if (AppManager.UserController == null)
-				AppManager.Init();
-			var controller = AppManager.UserController;
-			controller.ForceCreateNewUser();
-			controller.User.isFirstTimeUser = false;
-			controller.User.TutorialEnabled = false;
-			controller.User.Stats.PrevPlayUTC = DateTime.Now;
-			change(controller.User);
-			File.WriteAllBytes(AssetPath.LOCAL_USER_STATE, XMLUtil.SerializeAndEncryptObject(GameConfig.LOCAL_DATA_HASH_KEY, controller.User));
-			return controller;
-		}
-
-		static UserVO loadLocalUser()
-		{
-			if (AppManager.UserController == null)
-				AppManager.Init();
-			string file = Path.Combine(GameRun.Documents, Path.GetFileName(AssetPath.LOCAL_USER_STATE));
-			return XMLUtil.DecryptAndDeserializeData<UserVO>(GameConfig.LOCAL_DATA_HASH_KEY, File.ReadAllBytes(file));
-		}
-
-		static UserInventoryVO remoteInventory(JsonNode record)
-		{
-			return XMLUtil.DecryptAndDeserializeData<UserInventoryVO>(GameConfig.REMOTE_DATA_HASH_KEY, Convert.FromBase64String((string)record["inventoryData"]));
-		}
 
 		/// <summary>
 		/// Posts a server copy of the inventory for this machine's user, encrypted as the game does.

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.Json.Nodes;
 using elsavex.Util;
 using Sce.PlayStation.HighLevel.GameEngine2D.Base;
 using TikiTerror.Config;
@@ -36,6 +37,14 @@ namespace TikiTerror.Tests
 		public static UserVO Load()
 		{
 			return XMLUtil.DecryptAndDeserializeData<UserVO>(GameConfig.LOCAL_DATA_HASH_KEY, File.ReadAllBytes(AssetPath.LOCAL_USER_STATE));
+		}
+
+		/// <summary>
+		/// The inventory of a UserData record on the Parse server, decrypted with the game's remote key.
+		/// </summary>
+		public static UserInventoryVO LoadRemote(JsonNode record)
+		{
+			return XMLUtil.DecryptAndDeserializeData<UserInventoryVO>(GameConfig.REMOTE_DATA_HASH_KEY, Convert.FromBase64String((string)record["inventoryData"]));
 		}
 
 		/// <summary>

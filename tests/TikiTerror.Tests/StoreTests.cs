@@ -79,9 +79,7 @@ namespace TikiTerror.Tests
 		{
 			string xml = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Application/assets/config/GameConfig.xml"));
 			xml = xml.Replace("<PromoConfig isEnabled=\"false\"/>", promoConfig);
-			byte[] data = AESHasher.Encrypt(GameConfig.REMOTE_DATA_HASH_KEY, Encoding.UTF8.GetBytes(xml));
-			ParseServer.Clear("GameConfig");
-			ParseServer.Post("GameConfig", new JsonObject { ["configData"] = Convert.ToBase64String(data) });
+			ParseServer.PostGameConfig(xml);
 		}
 
 		/// <summary>
