@@ -57,7 +57,7 @@ namespace TikiTerror.Tests
 			string output = GameRun.PlayRound("safe", "piece_walls",
 				"wait 1100;show;"
 				+ "tap tikiHutBtn;wait 90;tap backBtn;wait 90;tap buyPowerupsBtn;wait 90;tap backBtn;wait 90;"
-				+ "tap buyJewelsBtn;wait 90;tap closeBtn;wait 90;tap rewardsBtn;wait 90;tap closeBtn;wait 90;"
+				+ "tap buyJewelsBtn;wait 90;tap closeBtn;wait 90;tap rewardsBtn;wait 90;tap closeBtn;wait 120;"
 				+ "tap settingsBtn;wait 90;tap closeBtn;wait 90;tap playAgainBtn;wait 200");
 
 			string gameOver = after(output, "[screen] scene GameOverUIScene");
@@ -112,7 +112,7 @@ namespace TikiTerror.Tests
 		{
 			saveUser(u => u.Stats.TotalJewelsCollected = 98);
 
-			string output = GameRun.PlayRound("safe", "piece_walls", "wait 1350;tap achievementsBtn;wait 60;show;tap backBtn;wait 90");
+			string output = GameRun.PlayRound("safe", "piece_walls", "wait 1350;tap achievementsBtn;wait 120;show;tap backBtn;wait 90");
 
 			Assert.Contains("Achievement Complete: Classic", output);
 			Assert.Contains("Achievement Complete: Shiny", output);

@@ -166,7 +166,7 @@ namespace TikiTerror.Tests
 		{
 			saveUser(false, 0, 0, 0);
 
-			string output = GameRun.PlayRound("safe", "safe", "tap pauseBtn;wait 30;show;tap musicOnBtn;wait 10;tap sfxOnBtn;wait 10;show;tap resumeBtn;wait 90;"
+			string output = GameRun.PlayRound("safe", "safe", "tap pauseBtn;wait 60;show;tap musicOnBtn;wait 10;tap sfxOnBtn;wait 10;show;tap resumeBtn;wait 90;"
 				+ "minimize;wait 10;restore;wait 30;tap retryBtn;wait 400;tap pauseBtn;wait 30;tap quitBtn;wait 20;tap exitConfirmOkBtn;wait 200");
 
 			// the toggles swap to their off buttons at once

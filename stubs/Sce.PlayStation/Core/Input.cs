@@ -95,9 +95,9 @@ namespace Sce.PlayStation.Core.Input
 	/// started at the first frame) or, in-process, from Enqueue (then standard input is never read
 	/// and running out of commands does not end the process). SystemEvents.CheckEvents calls
 	/// NextFrame at the top of each frame. Pixel coordinates have 0,0 at the top left of the
-	/// 960x544 screen. Commands: tap X Y | tap NAME | down X Y | move X Y | up | swipe X1 Y1 X2 Y2 |
-	/// press BUTTON | release BUTTON | wait N | minimize | restore | show | quit. Blank lines and
-	/// lines starting with # are skipped.
+	/// 960x544 screen, and a touch acts only on a point inside it. Commands: tap X Y | tap NAME |
+	/// down X Y | move X Y | up | swipe X1 Y1 X2 Y2 | press BUTTON | release BUTTON | wait N |
+	/// minimize | restore | show | quit. Blank lines and lines starting with # are skipped.
 	/// </summary>
 	internal static class HostInput
 	{
@@ -232,21 +232,25 @@ namespace Sce.PlayStation.Core.Input
 				}
 				if (args.Length == 2)
 				{
-					if (UISystem.FindWidgetCenter(args[1], out x1, out y1))
+					if (!UISystem.FindWidgetCenter(args[1], out x1, out y1))
+					{
+						return fail("no visible widget named " + args[1], line);
+					}
+					if (onScreen(x1, y1))
 					{
 						tap(x1, y1);
 						return true;
 					}
-					return fail("no visible widget named " + args[1], line);
+					return fail("the centre of " + args[1] + " is off the screen", line);
 				}
-				return fail("expected tap X Y or tap NAME", line);
+				return fail("expected tap X Y or tap NAME, on the screen", line);
 			case "down":
 				if (args.Length == 3 && point(args, 1, out x1, out y1))
 				{
 					press(x1, y1);
 					return true;
 				}
-				return fail("expected down X Y", line);
+				return fail("expected down X Y, on the screen", line);
 			case "move":
 				if (args.Length == 3 && point(args, 1, out x1, out y1) && touchHeld)
 				{
@@ -254,7 +258,7 @@ namespace Sce.PlayStation.Core.Input
 					TouchY = y1;
 					return true;
 				}
-				return fail("expected move X Y while the touch is down", line);
+				return fail("expected move X Y, on the screen, while the touch is down", line);
 			case "up":
 				if (args.Length == 1 && touchHeld)
 				{
@@ -268,7 +272,7 @@ namespace Sce.PlayStation.Core.Input
 					swipe(x1, y1, x2, y2);
 					return true;
 				}
-				return fail("expected swipe X1 Y1 X2 Y2", line);
+				return fail("expected swipe X1 Y1 X2 Y2, on the screen", line);
 			case "press":
 			case "release":
 				GamePadButtons button;
@@ -320,11 +324,20 @@ namespace Sce.PlayStation.Core.Input
 			}
 		}
 
+		/// <summary>
+		/// Reads the pixel point at args[index], args[index + 1]; false unless it lies on the screen.
+		/// </summary>
 		static bool point(string[] args, int index, out float x, out float y)
 		{
 			y = 0;
 			return float.TryParse(args[index], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
-				&& float.TryParse(args[index + 1], NumberStyles.Float, CultureInfo.InvariantCulture, out y);
+				&& float.TryParse(args[index + 1], NumberStyles.Float, CultureInfo.InvariantCulture, out y)
+				&& onScreen(x, y);
+		}
+
+		static bool onScreen(float x, float y)
+		{
+			return x >= 0 && x < FrameBuffer.ScreenWidth && y >= 0 && y < FrameBuffer.ScreenHeight;
 		}
 
 		static bool fail(string reason, string line)

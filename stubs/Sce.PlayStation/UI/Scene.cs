@@ -74,7 +74,7 @@ namespace Sce.PlayStation.HighLevel.UI
 	}
 
 	/// <summary>
-	/// A modal window over the scene, full screen unless sized otherwise.
+	/// A modal window over the scene, full screen unless sized otherwise, centred on the screen when shown.
 	/// Show: Showing, then the show effect, then Shown. Hide: Hiding (a handler may set CancelHide), then the hide
 	/// effect, then Hidden with Result.
 	/// </summary>
@@ -121,6 +121,7 @@ namespace Sce.PlayStation.HighLevel.UI
 			open = true;
 			hiding = false;
 			Visible = true;
+			SetPosition((UISystem.ScreenWidth - Width) / 2f, (UISystem.ScreenHeight - Height) / 2f);
 			UISystem.OpenDialog(this);
 			if (Showing != null)
 				Showing(this, EventArgs.Empty);
