@@ -32,9 +32,8 @@ namespace elsavex.HighLevel.GameEngine2D.Sprite
 				{	// if this is a valid frame, which it really should be, check if the animation exists in the lookup...
 					if (!animLookup.ContainsKey(animName))	// if this is the first time we have run across this animation build an animation VO for it in the lookup...
 					{
-						// The frame count is taken from the number of keys starting with the name,
-						// so the array is sized once. Prefix matching also counts frames of any
-						// other animation whose name begins with this one.
+						// The frame count is taken from the number of keys whose animation name
+						// matches exactly, so the array is sized once.
 						anim = createNewAnimation(animName, atlas.AtlasPath, countAnimationFrames(atlas.SpriteLookup.Keys, animName), pair.Value.OriginalSize);
 						animLookup.Add(animName, anim);
 					}
@@ -69,7 +68,7 @@ namespace elsavex.HighLevel.GameEngine2D.Sprite
 		
 		static int countAnimationFrames(IEnumerable<string> rawFrameNames, string animName)
 		{
-			return rawFrameNames.Count(frameName => frameName.StartsWith(animName));	// count the number of thise frame names that are in the list of frame names
+			return rawFrameNames.Count(frameName => { string name; uint frame; return getAnimationNameAndFrameNumber(frameName, out name, out frame) && name == animName; });	// count the number of thise frame names that are in the list of frame names
 		}
 
 		static SpriteAnimationVO createNewAnimation(string animName, string atlasPath, int frameCount, Vector2 origFrameSize)
