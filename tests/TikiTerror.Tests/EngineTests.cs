@@ -55,9 +55,12 @@ namespace TikiTerror.Tests
 			touches.Enabled = true;
 			var swipes = new List<SwipeGestureVO.Direction>();
 			touches.OnSwipe = vo => swipes.Add(vo.type);
+			var taps = new List<string>();
+			touches.OnTapDown = vo => taps.Add("down");
+			touches.OnTapUp = vo => taps.Add("up");
 			elsavex.Util.StopWatchUtil.StopWatch.Start();
 
-			HostInput.Enqueue("swipe 100 300 500 300\nwait 5\nswipe 400 100 400 450\nwait 5\nswipe 500 300 100 300\nwait 5\nswipe 100 300 120 300\nwait 5");
+			HostInput.Enqueue("tap 480 300\nwait 5\nswipe 100 300 500 300\nwait 5\nswipe 400 100 400 450\nwait 5\nswipe 500 300 100 300\nwait 5\nswipe 100 300 120 300\nwait 5");
 			for (int frame = 0; frame < 120; frame++)
 			{
 				SystemEvents.CheckEvents();
@@ -68,6 +71,8 @@ namespace TikiTerror.Tests
 
 			// Right to left is no swipe of its own, and a short one is none at all.
 			Assert.Equal(new[] { SwipeGestureVO.Direction.LEFT_TO_RIGHT, SwipeGestureVO.Direction.TOP_TO_BOTTOM }, swipes);
+			// A tap released before the tap detection delay still taps; the short swipe, held past it, taps too.
+			Assert.Equal(new[] { "down", "up", "down", "up" }, taps);
 		}
 
 		[Fact]

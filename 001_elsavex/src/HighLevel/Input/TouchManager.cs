@@ -129,6 +129,24 @@ namespace elsavex.HighLevel.Input
 				{
 					tlVO.isDown = false;
 					tlVO.worldPositionOnUp = ConvertTouchToWorldPoint(nativeTouchData);
+
+					// released before the tap detection delay, classify it now
+					if (tlVO.isGesture == false && tlVO.hasFiredOnDown == false)
+					{
+						if (tlVO.worldPositionOnUp.Subtract(tlVO.worldPositionOnDown).LengthSquared() >= configVO.SwipeInitiateMinimumDistanceSq)
+						{
+							tlVO.isGesture = true;
+						}
+						else
+						{
+							tlVO.hasFiredOnDown = true;
+
+							if (OnTapDown != null)
+							{
+								OnTapDown(tlVO);
+							}
+						}
+					}
 					
 					if (tlVO.isGesture)
 					{
