@@ -19,7 +19,8 @@ namespace elsavex.Serialization.Collection {
 		/// repeated writes of the same value stay silent.
 		/// </summary>
 		protected bool SetElement(TKey key, TValue value) {
-			if(EqualityComparer<TValue>.Default.Equals(base[key], value)) return false;
+			TValue oldValue;
+			if(base.TryGetValue(key, out oldValue) && EqualityComparer<TValue>.Default.Equals(oldValue, value)) return false;
 			base[key] = value;
 
 			OnPropertyChanged(key.ToString());
