@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using elsavex.Util;
 using Sce.PlayStation.HighLevel.GameEngine2D;
 using Sce.PlayStation.HighLevel.GameEngine2D.Base;
@@ -46,7 +47,7 @@ namespace elsavex.View
         {
             get
             {
-                foreach (Widget child in blankUiScene.RootWidget.Children)
+                foreach (Widget child in blankUiScene.RootWidget.Children.ToArray())
                 {
                     blankUiScene.RootWidget.RemoveChild(child);
                 }
