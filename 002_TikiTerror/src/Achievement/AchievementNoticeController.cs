@@ -86,6 +86,7 @@ namespace TikiTerror.Achievement
 			// Unhooked in the managed phase so no view change recreates the panel after it is
 			// disposed below.
 			ViewManager.OnViewChange -= HandleViewManagerOnViewChange;
+			attachTo( null );
 			
 			base.disposeManaged ();
 		}
