@@ -15,6 +15,8 @@ namespace TikiTerror.Achievement.Tracker
             private set;
         }
 
+        private INotifyPropertyChanged subscribedPowerupUseCount;
+
         public AbstractPowerupTracker (AchievementVO achievement, AchievementDispatcher dispatcher)
         : base(achievement, dispatcher)
         {
@@ -28,7 +30,8 @@ namespace TikiTerror.Achievement.Tracker
         {
             if (AppManager.User.Stats.PowerupUseCount != null)
             {
-                AppManager.User.Stats.PowerupUseCount.PropertyChanged += HandleAppManagerUserStatsPowerupUseCountPropertyChanged;
+                subscribedPowerupUseCount = AppManager.User.Stats.PowerupUseCount;
+                subscribedPowerupUseCount.PropertyChanged += HandleAppManagerUserStatsPowerupUseCountPropertyChanged;
                 return true;
             }
 
@@ -41,10 +44,11 @@ namespace TikiTerror.Achievement.Tracker
             // new instance.
             if (e.PropertyName == "PowerupUseCount")
             {
-                if (!powerupUseCountSubscribed)
+                if (powerupUseCountSubscribed)
                 {
-                    powerupUseCountSubscribed = trySubscribePowerupUseCount();
+                    subscribedPowerupUseCount.PropertyChanged -= HandleAppManagerUserStatsPowerupUseCountPropertyChanged;
                 }
+                powerupUseCountSubscribed = trySubscribePowerupUseCount();
                 
                 checkIfComplete();
             }
@@ -67,7 +71,7 @@ namespace TikiTerror.Achievement.Tracker
             // Only unsubscribes if the subscription was made, avoiding a null dereference.
             if (powerupUseCountSubscribed)
             {
-                AppManager.User.Stats.PowerupUseCount.PropertyChanged -= HandleAppManagerUserStatsPowerupUseCountPropertyChanged;
+                subscribedPowerupUseCount.PropertyChanged -= HandleAppManagerUserStatsPowerupUseCountPropertyChanged;
             }
         }
     }
