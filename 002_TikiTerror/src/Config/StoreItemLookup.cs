@@ -32,9 +32,9 @@ namespace TikiTerror.Config
         static public StoreItemVO GetMaskByID(uint id)
         {
             string strId = id.ToString();
-            // Matches on a child "id" element, while parsing reads the "id" attribute; First
+            // Matches on the "id" attribute, as parsing does; First
             // throws when no mask matches.
-            XElement ret = xml.Element("Masks").Elements("Mask").Where(el => el.Element("id").Value == strId).First(); 
+            XElement ret = xml.Element("Masks").Elements("Mask").Where(el => el.Attribute("id").Value == strId).First(); 
             return parseStoreItemXml(ret);
         }
 
@@ -51,7 +51,7 @@ namespace TikiTerror.Config
         {
             string strId = id.ToString();
             // First throws InvalidOperationException when no outfit has this id.
-            XElement ret = xml.Element("Outfits").Elements("Outfit").Where(el => el.Element("id").Value == strId).First();
+            XElement ret = xml.Element("Outfits").Elements("Outfit").Where(el => el.Attribute("id").Value == strId).First();
             return parseStoreItemXml(ret);
         }
 
