@@ -196,7 +196,7 @@ namespace TikiTerror.Tests
 		{
 			saveReturningUser(1000, DateTime.Now);
 			string url;
-			using (servePng(out url))
+			using (var listener = servePng(out url))
 			{
 				try
 				{
@@ -216,6 +216,15 @@ namespace TikiTerror.Tests
 
 					Assert.Contains("[screen] dialog SaleUIDialog shown\n[screen] scene StoreUIScene", output);
 					Assert.Contains("\"Hand of God\"", output);
+
+					// images the server can't give turn the promo off, and the start goes on to the main menu
+					postRemoteConfigWithPromo("<PromoConfig isEnabled=\"true\"><AppStartImg>" + url + "img/none.png</AppStartImg><PauseGameImg>" + url + "img/none2.png</PauseGameImg><PromoTarget>JewelStore</PromoTarget></PromoConfig>");
+					listener.Stop();
+					output = GameRun.Run("wait 300");
+
+					Assert.Contains("Caching Promo Images Failed", output);
+					Assert.Contains("[screen] scene MainMenuUIScene", output);
+					Assert.DoesNotContain("SaleUIDialog", output);
 				}
 				finally
 				{

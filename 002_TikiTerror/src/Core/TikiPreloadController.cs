@@ -214,7 +214,7 @@ namespace TikiTerror.Core
 
 		/// <summary>
 		/// Returns true when cacheTo already exists, without checking it against loadFrom, so a
-		/// changed URL needs a new local path. Network errors from GetResponse are not caught here.
+		/// changed URL needs a new local path. Network errors from GetResponse return false.
 		/// </summary>
 		private bool loadAndCacheImage (string loadFrom, string cacheTo)
 		{
@@ -224,8 +224,14 @@ namespace TikiTerror.Core
 				return true;
 			}
 			Console.WriteLine ("Loading new promo image: " + loadFrom);
-			var request = (HttpWebRequest)WebRequest.Create (loadFrom);
-			var response = (HttpWebResponse)request.GetResponse ();
+			HttpWebResponse response;
+			try {
+				var request = (HttpWebRequest)WebRequest.Create (loadFrom);
+				response = (HttpWebResponse)request.GetResponse ();
+			} catch (WebException e) {
+				Console.WriteLine ("Request Failed: " + e.ToString ());
+				return false;
+			}
 
 			// Servers that omit Content-Length report -1, which is treated as empty too.
 			if (response.ContentLength <= 0) {
