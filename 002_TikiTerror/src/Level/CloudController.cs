@@ -75,10 +75,10 @@ namespace TikiTerror.Level
 			// A random frame each time, so a reused sprite can come back as a different cloud.
 			cloud.SetSpriteFrame(cloudFrames[RandUtil.Rand.Next(cloudFrames.Length)]);
 			Vector2 cloudPos = cloud.Position;
-			// Places the cloud one full cloud width outside the edge it enters from, so it slides
+			// Places the cloud just outside the edge it enters from, so it slides
 			// into view instead of appearing inside the bounds.
 			cloudPos.X = (GameConstants.CLOUD_VELOCITY.X < 0)? 
-				spawnBounds.Max.X + cloud.GetlContentLocalBounds().Size.X : 
+				spawnBounds.Max.X : 
 				spawnBounds.Min.X - cloud.GetlContentLocalBounds().Size.X;
 			cloudPos.Y = spawnBounds.Min.Y + (float)RandUtil.Rand.NextDouble() * spawnBounds.Size.Y;
 			cloud.Position = cloudPos;
