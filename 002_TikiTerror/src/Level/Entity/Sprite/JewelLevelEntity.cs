@@ -88,11 +88,16 @@ namespace TikiTerror.Level.Entity.Sprite
 			// jewel count.
 			if (lastUpdateTime < Director.Instance.DirectorTime && CurrentFrameIndex == currentSyncFrame)
 			{
+				int frameBefore = CurrentFrameIndex;
+				float stepBefore = timeSinceFrameStep;
 				base.updateAnimation (dt);
 				
-				lastUpdateTime = Director.Instance.DirectorTime;
-				currentSyncFrame = CurrentFrameIndex;
-				currentSyncFrameStepTime = timeSinceFrameStep;
+				if (CurrentFrameIndex != frameBefore || timeSinceFrameStep != stepBefore)
+				{
+					lastUpdateTime = Director.Instance.DirectorTime;
+					currentSyncFrame = CurrentFrameIndex;
+					currentSyncFrameStepTime = timeSinceFrameStep;
+				}
 			} 
 			else 
 			{
