@@ -65,7 +65,7 @@ namespace TikiTerror.Level.Entity.Sprite
 			// the target.
 			Display.Pivot = Display.Quad.Center;
 			// Points the sprite along the direction to the target, offset by a quarter turn.
-			Display.Angle = -Display.Position.Angle (target) - (float) System.Math.PI / 2f;
+			Display.Angle = -(target - Display.Position).Angle (Vector2.UnitX) - (float) System.Math.PI / 2f;
 			Console.WriteLine (Display.Angle  * 180f / (float) System.Math.PI);
 			Sequence seq = new Sequence();
 			seq.Add(new MoveTo(target, time) { Tween = (t) => Sce.PlayStation.HighLevel.GameEngine2D.Base.Math.Linear(t)});
