@@ -74,9 +74,9 @@ namespace TikiTerror.Level
 			var pieceToRemove = getFirstPiece();
 			// The second argument also cleans up the removed piece.
 			Display.RemoveChild(pieceToRemove, true);
-			// Left advances by the full width, while right advanced by width minus 1 for the
+			// Left advances by width minus 1, matching how right advanced for the
 			// overlap.
-			layerLocalLeft += pieceToRemove.CalcSizeInPixels().X;
+			layerLocalLeft += pieceToRemove.CalcSizeInPixels().X - 1;
 		}
 
 		protected void addNewPiece()
