@@ -307,9 +307,8 @@ namespace TikiTerror.Player
 
 		private bool isAlive()
 		{
-			// LavaPitDeath and SpikePitDeath are not in this list, so after those a later report
-			// can still overwrite the result.
-			return result != PlayerReaction.WallDeath && result != PlayerReaction.PitDeath && result != PlayerReaction.LavaDeath;
+			// Once any death is recorded, a later report cannot overwrite the result.
+			return result != PlayerReaction.WallDeath && result != PlayerReaction.PitDeath && result != PlayerReaction.LavaPitDeath && result != PlayerReaction.SpikePitDeath && result != PlayerReaction.LavaDeath;
 		}
 
 		// Makes sure that a player is not tripped on a branch
