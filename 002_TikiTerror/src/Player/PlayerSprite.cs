@@ -418,7 +418,10 @@ namespace TikiTerror.Player
 
 			// Slide and glide loops stop even when the early returns below skip the trip
 			// animation.
-			stopSlide();
+			if(IsSliding)
+			{
+				stopSlide();
+			}
 			stopGlide();
 
 			//If this was a terrain collision back in the same frame and we already played a jump-out animation,
