@@ -49,6 +49,10 @@ namespace TikiTerror.Player
 			}
 
 			currentFallLoop 			= sounds.SndChannel.PlaySound(sounds.Fall);
+
+			if(currentFallLoop == null)
+				return;
+
 			currentFallLoop.Player.Loop = true;
 		}
 
@@ -72,6 +76,10 @@ namespace TikiTerror.Player
 			}
 
 			currentInvincibilityLoop 		   = sounds.SndChannel.PlaySound(sounds.InvincibilityLoop);
+
+			if(currentInvincibilityLoop == null)
+				return;
+
 			currentInvincibilityLoop.Player.Loop = true;
 		}
 
@@ -94,6 +102,10 @@ namespace TikiTerror.Player
 			}
 
 			currentSurfLoop 			  = sounds.SndChannel.PlaySound(sounds.SurfLoop);
+
+			if(currentSurfLoop == null)
+				return;
+
 			currentSurfLoop.Player.Loop = true;
 		}
 
