@@ -39,6 +39,7 @@ namespace TikiTerror.Powerup
 		private PlayerSprite player;
 		private GameCameraController camController;
 		private Action<bool> onPowerupAppliedToPlayer;
+		private Sequence playerMoveSequence;
 
 
 		public UfoSprite (UFOSpriteAnimationVO animations, PlayerSprite player, GameCameraController camController, Action<bool> onPowerupAppliedToPlayer) {
@@ -145,7 +146,7 @@ namespace TikiTerror.Powerup
 			Console.WriteLine("offset:" + beam.Display.GetlContentLocalBounds().Min.Y);
 
 			
-			Sequence playerMoveSequence = new Sequence();
+			playerMoveSequence = new Sequence();
 			playerMoveSequence.Tag = (int)ActionTag.MainAnim;
 			// Max keeps a player already above the target from being pulled down.
 			playerMoveSequence.Add(new MoveTo(new Vector2(Display.Position.X, FMath.Max(player.Display.Position.Y, moveTo.Y)), .5f));
@@ -251,6 +252,12 @@ namespace TikiTerror.Powerup
 		}
 
 		protected override void disposeManaged () {
+
+			breakBindings();
+			Display.StopAllActions();
+			ship.Display.StopAllActions();
+			beam.Display.StopAllActions();
+			player.Display.StopAction(playerMoveSequence);
 
 			player = null;
 			camController = null;
