@@ -33,7 +33,7 @@ public class SegmentBoundsVO
 
 	public static int ToFlatIndex(int x, int y, Vector2i size)
 	{
-		return (size.X-1) * y + x;
+		return size.X * y + x;
 	}
 }
 }
