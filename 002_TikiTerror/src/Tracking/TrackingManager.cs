@@ -231,7 +231,7 @@ namespace TikiTerror.Tracking
             {
                 // Any failure of the response, including an HTTP error status, counts as a failed
                 // send and the event is retried.
-                request.EndGetResponse(result);
+                request.EndGetResponse(result).Close();
             }
             catch (Exception e)
             {
