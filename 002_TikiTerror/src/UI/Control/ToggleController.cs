@@ -110,9 +110,9 @@ namespace TikiTerror.UI.Control
 				if(time.TotalMilliseconds < TAP_TIME) {
 					IsOn = !isOn;
 				} else {
-					// After a drag, the travel is compared against the track's X plus a quarter of
-					// its width; anything shorter snaps the thumb back to its current side.
-					if(Math.Abs(onBtnCurrPosX - thumbWidget.X) > trackImg.X + (trackImg.Width * 0.25f)) { 
+					// After a drag, the travel is compared against a quarter of the track's
+					// width; anything shorter snaps the thumb back to its current side.
+					if(Math.Abs(onBtnCurrPosX - thumbWidget.X) > (trackImg.Width * 0.25f)) { 
 						onBtnCurrPosX = 0f;
 						IsOn = !isOn;
 					} else {
@@ -154,7 +154,7 @@ namespace TikiTerror.UI.Control
 				if(time.TotalMilliseconds < TAP_TIME) {
 					IsOn = !isOn;
 				} else {
-					if(Math.Abs(offBtnCurrPosX - thumbWidget.X) > trackImg.X + (trackImg.Width * 0.25f)) { 
+					if(Math.Abs(offBtnCurrPosX - thumbWidget.X) > (trackImg.Width * 0.25f)) { 
 						offBtnCurrPosX = 0f;
 						IsOn = !isOn;
 					} else {
