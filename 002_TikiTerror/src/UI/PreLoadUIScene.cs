@@ -220,13 +220,12 @@ namespace TikiTerror.UI
 		#region IDisposable implementation
 		
 		/// <summary>
-		/// standardImg is disposed here only while the splash is still showing; once it is back on
-		/// ImageBox_1 this method leaves it alone.
+		/// standardImg and the loader strip image are disposed here.
 		/// </summary>
 		public void Dispose ()
 		{
-			if (ImageBox_1.Image != standardImg)
-				standardImg.Dispose ();
+			standardImg.Dispose ();
+			animImageBox.Image.Dispose ();
 		}
 		#endregion
 	}
