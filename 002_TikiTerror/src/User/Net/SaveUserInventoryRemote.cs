@@ -100,11 +100,13 @@ namespace TikiTerror.User.Net
 		{
 			try{
 				Console.WriteLine(GC.GetTotalMemory(true)>>20); //Sometimes PSM runs out of memory; Check here to see if max memory is close to it.
-				request.EndGetResponse(result);
+				var response = request.EndGetResponse(result);
 				// Only a POST returns a new objectId; a failure to read it is reported as a failed
 				// save.
 				if(request.Method == "POST")
 					ResponseObjectID = extractNewObjectId();
+				else
+					response.Close();
 			}catch(Exception e)
 			{
 				Console.WriteLine("Load User Inventory Remote ERROR:");
