@@ -198,6 +198,9 @@ namespace TikiTerror.User
 			set { SetField(ref furthestDistanceRun, value, "FurthestDistanceRun"); }
 		}
 
+		[NonSerialized]
+		private DateTime lastWeekendStart;
+
 		public UserStatsVO ()
 		{
 		}
@@ -208,9 +211,16 @@ namespace TikiTerror.User
 		public void LogNewRoundStarted() {
 
 			DateTime now = DateTime.Now;
-			// Counts rounds only on Saturday or Sunday by local time; any weekday round resets the
-			// count to zero, so it never carries from one weekend to the next.
-			TotalRoundsThisWeekend = (now.DayOfWeek == DayOfWeek.Saturday || now.DayOfWeek == DayOfWeek.Sunday) ? TotalRoundsThisWeekend + 1 : 0;
+			// Counts rounds only on Saturday or Sunday by local time; any weekday round, or the first
+			// round of a later weekend, resets the count, so it never carries from one weekend to the next.
+			if (now.DayOfWeek == DayOfWeek.Saturday || now.DayOfWeek == DayOfWeek.Sunday) {
+				DateTime weekendStart = now.Date.AddDays(now.DayOfWeek == DayOfWeek.Sunday ? -1 : 0);
+				bool newWeekend = lastWeekendStart != DateTime.MinValue && lastWeekendStart != weekendStart;
+				lastWeekendStart = weekendStart;
+				TotalRoundsThisWeekend = (newWeekend ? 0 : TotalRoundsThisWeekend) + 1;
+			} else {
+				TotalRoundsThisWeekend = 0;
+			}
 		}
 		
 		/// <summary>
