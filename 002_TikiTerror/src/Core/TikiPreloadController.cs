@@ -16,12 +16,8 @@ using Sce.PlayStation.Core;
 
 using Tasks = System.Threading.Tasks;
 
-using Key_TexturePool = elsavex.Core.Texture.TexturePool;
-using Key_SpriteAtlasManager = elsavex.HighLevel.GameEngine2D.Sprite.SpriteAtlasManager;
-using Key_SpriteAnimationLookup = elsavex.HighLevel.GameEngine2D.Sprite.SpriteAnimationLookup;
-using Key_SpriteAnimationParser = elsavex.HighLevel.GameEngine2D.Sprite.SpriteAnimationParser;
-using Key_SpriteAtlasParser = elsavex.HighLevel.GameEngine2D.Sprite.SpriteAtlasParser;
-using Key_SpriteAtlasVO = elsavex.HighLevel.GameEngine2D.Sprite.SpriteAtlasVO;
+using elsavex.Core.Texture;
+using elsavex.HighLevel.GameEngine2D.Sprite;
 
 using System.Text;
 using elsavex.Security.Crypto;
@@ -122,17 +118,17 @@ namespace TikiTerror.Core
 				}
 			}
 
-			Key_SpriteAnimationLookup.AddAnimation (Key_SpriteAnimationParser.ParseAtlas (XDocument.Load ("/Application/assets/sprites/lava.xml"), "/Application/assets/"));
-			var atlasData = Key_SpriteAtlasManager.AddAtlas("/Application/assets/sprites/environment_hires.xml", "/Application/assets/");
-			Key_SpriteAnimationLookup.AddAnimation (Key_SpriteAnimationParser.ParseAtlas (atlasData));
-			atlasData = Key_SpriteAtlasManager.AddAtlas("/Application/assets/sprites/environment_base.xml", "/Application/assets/");
-			Key_SpriteAnimationLookup.AddAnimation (Key_SpriteAnimationParser.ParseAtlas (atlasData));
-			atlasData = Key_SpriteAtlasManager.AddAtlas("/Application/assets/sprites/environment_beast.xml", "/Application/assets/");
-			Key_SpriteAnimationLookup.AddAnimation (Key_SpriteAnimationParser.ParseAtlas (atlasData));
-			atlasData = Key_SpriteAtlasManager.AddAtlas("/Application/assets/sprites/environment_decal_0.xml", "/Application/assets/");
-			Key_SpriteAnimationLookup.AddAnimation (Key_SpriteAnimationParser.ParseAtlas (atlasData));
-			atlasData = Key_SpriteAtlasManager.AddAtlas("/Application/assets/sprites/environment_decal_1.xml", "/Application/assets/");
-			Key_SpriteAnimationLookup.AddAnimation (Key_SpriteAnimationParser.ParseAtlas (atlasData));
+			SpriteAnimationLookup.AddAnimation (SpriteAnimationParser.ParseAtlas (XDocument.Load ("/Application/assets/sprites/lava.xml"), "/Application/assets/"));
+			var atlasData = SpriteAtlasManager.AddAtlas("/Application/assets/sprites/environment_hires.xml", "/Application/assets/");
+			SpriteAnimationLookup.AddAnimation (SpriteAnimationParser.ParseAtlas (atlasData));
+			atlasData = SpriteAtlasManager.AddAtlas("/Application/assets/sprites/environment_base.xml", "/Application/assets/");
+			SpriteAnimationLookup.AddAnimation (SpriteAnimationParser.ParseAtlas (atlasData));
+			atlasData = SpriteAtlasManager.AddAtlas("/Application/assets/sprites/environment_beast.xml", "/Application/assets/");
+			SpriteAnimationLookup.AddAnimation (SpriteAnimationParser.ParseAtlas (atlasData));
+			atlasData = SpriteAtlasManager.AddAtlas("/Application/assets/sprites/environment_decal_0.xml", "/Application/assets/");
+			SpriteAnimationLookup.AddAnimation (SpriteAnimationParser.ParseAtlas (atlasData));
+			atlasData = SpriteAtlasManager.AddAtlas("/Application/assets/sprites/environment_decal_1.xml", "/Application/assets/");
+			SpriteAnimationLookup.AddAnimation (SpriteAnimationParser.ParseAtlas (atlasData));
 
 			return null;
 		}
@@ -374,15 +370,15 @@ namespace TikiTerror.Core
 					outfitAssetPath = "/Application/assets/sprites/outfits/outfit01.xml";
 				}
 
-				var spriteAtlasVO = Key_SpriteAtlasParser.ParseAtlas (XDocument.Load (maskAssetPath), "/Application/assets/");
+				var spriteAtlasVO = SpriteAtlasParser.ParseAtlas (XDocument.Load (maskAssetPath), "/Application/assets/");
 				// Preferred format is set before the atlas textures are loaded so they use 16-bit
 				// RGBA, halving memory compared with 32-bit.
-				Key_TexturePool.SetPreferredFormat (spriteAtlasVO.AtlasPath,  PixelFormat.Rgba4444);
-				Key_SpriteAnimationLookup.AddAnimation (Key_SpriteAnimationParser.ParseAtlas (spriteAtlasVO), true);
+				TexturePool.SetPreferredFormat (spriteAtlasVO.AtlasPath,  PixelFormat.Rgba4444);
+				SpriteAnimationLookup.AddAnimation (SpriteAnimationParser.ParseAtlas (spriteAtlasVO), true);
 
-				spriteAtlasVO = Key_SpriteAtlasParser.ParseAtlas (XDocument.Load (outfitAssetPath), "/Application/assets/");
-				Key_TexturePool.SetPreferredFormat (spriteAtlasVO.AtlasPath,  PixelFormat.Rgba4444);
-				Key_SpriteAnimationLookup.AddAnimation (Key_SpriteAnimationParser.ParseAtlas (spriteAtlasVO), true);
+				spriteAtlasVO = SpriteAtlasParser.ParseAtlas (XDocument.Load (outfitAssetPath), "/Application/assets/");
+				TexturePool.SetPreferredFormat (spriteAtlasVO.AtlasPath,  PixelFormat.Rgba4444);
+				SpriteAnimationLookup.AddAnimation (SpriteAnimationParser.ParseAtlas (spriteAtlasVO), true);
 			};
 
 			worker.RunWorkerCompleted += (object sender, RunWorkerCompletedEventArgs e) => {
