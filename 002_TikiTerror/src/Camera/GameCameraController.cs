@@ -33,27 +33,27 @@ namespace TikiTerror.Camera
 		{
 		  add
 		  {
-			EventHandler d = shakeStartedHandlers;
+			EventHandler current = shakeStartedHandlers;
 			EventHandler comparand;
 			do
 			{
-			  comparand = d;
-			  EventHandler startSupported = (EventHandler) Delegate.Combine((Delegate) comparand, (Delegate) value);
-			  d = System.Threading.Interlocked.CompareExchange<EventHandler>(ref shakeStartedHandlers, startSupported, comparand);
+			  comparand = current;
+			  EventHandler newHandler = (EventHandler) Delegate.Combine(comparand, value);
+			  current = System.Threading.Interlocked.CompareExchange<EventHandler>(ref shakeStartedHandlers, newHandler, comparand);
 			}
-			while (d != comparand);
+			while (current != comparand);
 		  }
 		  remove
 		  {
-			EventHandler d = shakeStartedHandlers;
+			EventHandler current = shakeStartedHandlers;
 			EventHandler comparand;
 			do
 			{
-			  comparand = d;
-			  EventHandler endSupported = (EventHandler) Delegate.Remove((Delegate) comparand, (Delegate) value);
-			  d = System.Threading.Interlocked.CompareExchange<EventHandler>(ref shakeStartedHandlers, endSupported, comparand);
+			  comparand = current;
+			  EventHandler newHandler = (EventHandler) Delegate.Remove(comparand, value);
+			  current = System.Threading.Interlocked.CompareExchange<EventHandler>(ref shakeStartedHandlers, newHandler, comparand);
 			}
-			while (d != comparand);
+			while (current != comparand);
 		  }
 		}
 

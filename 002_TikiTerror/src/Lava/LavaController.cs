@@ -16,7 +16,7 @@ namespace TikiTerror.Lava
     /// </summary>
     public class LavaController : BaseDisposable
     {
-        private System.EventHandler ds;
+        private System.EventHandler followCompleteHandlers;
         /// <summary>
         /// Handlers are swapped in with a compare-and-swap loop so concurrent add and remove never
         /// lose a subscriber; the loop retries until the field still holds the delegate it combined
@@ -26,25 +26,25 @@ namespace TikiTerror.Lava
         {
             add
             {
-                System.EventHandler current = this.ds;
+                System.EventHandler current = this.followCompleteHandlers;
                 System.EventHandler ourEventHandler;
         
                 do
                 {
                     ourEventHandler = current;
                     System.EventHandler newHandler = (System.EventHandler) System.Delegate.Combine (ourEventHandler, value);
-                    current = System.Threading.Interlocked.CompareExchange <System.EventHandler> (ref this.ds, newHandler, ourEventHandler);
+                    current = System.Threading.Interlocked.CompareExchange <System.EventHandler> (ref this.followCompleteHandlers, newHandler, ourEventHandler);
                 } while (current != ourEventHandler);
             }
             remove
             {
-                System.EventHandler current = this.ds;
+                System.EventHandler current = this.followCompleteHandlers;
                 System.EventHandler ourEventHandler;
                 do
                 {
                     ourEventHandler = current;
                     System.EventHandler newHandler = (System.EventHandler) System.Delegate.Remove (ourEventHandler, value);
-                    current = System.Threading.Interlocked.CompareExchange <System.EventHandler> (ref this.ds, newHandler, ourEventHandler);
+                    current = System.Threading.Interlocked.CompareExchange <System.EventHandler> (ref this.followCompleteHandlers, newHandler, ourEventHandler);
                 } while (current != ourEventHandler);
             }
         }
@@ -257,7 +257,7 @@ namespace TikiTerror.Lava
                     this.currentState = LavaState.Chasing;
                     // Collision is re-enabled and the state is Chasing before subscribers hear
                     // that following is over.
-                    EventUtil.NotifyEvent (ds, this);
+                    EventUtil.NotifyEvent (followCompleteHandlers, this);
                 }
             } else {
                 // velocity state
@@ -421,7 +421,7 @@ namespace TikiTerror.Lava
 
         protected override void disposeManaged ()
         {
-            ds = null;
+            followCompleteHandlers = null;
             camera = null;
             player = null;
             collisionManager = null;

@@ -25,10 +25,10 @@ public class HandOfGodSprite : BaseDisposable
 {
 	public event EventHandler OnComplete { 
 
-		add { es += value;}
-		remove { es -= value;}
+		add { completeHandlers += value;}
+		remove { completeHandlers -= value;}
 	}
-	private EventHandler es;
+	private EventHandler completeHandlers;
 
 	public Sce.PlayStation.HighLevel.GameEngine2D.Node Display {get; private set;}
 	private SpriteAnimated hand;
@@ -211,7 +211,7 @@ public class HandOfGodSprite : BaseDisposable
 	/// </summary>
 	private void finish () {
 		Display.UnscheduleAll();
-		EventUtil.NotifyEvent(es, this);
+		EventUtil.NotifyEvent(completeHandlers, this);
 	}
 		
 
@@ -238,7 +238,7 @@ public class HandOfGodSprite : BaseDisposable
 		blast.Stop();
 		hand.Stop();
 		hand.OnAnimationComplete -= HandleHandOnAnimationComplete;
-		es = null;
+		completeHandlers = null;
 		onPowerupAppliedToPlayer = null;
 	    base.disposeManaged ();
 	}

@@ -24,10 +24,10 @@ namespace TikiTerror.Powerup
 	{
 		public event EventHandler OnComplete { 
 
-			add { et += value;}
-			remove { et -= value;}
+			add { completeHandlers += value;}
+			remove { completeHandlers -= value;}
 		}
-		private EventHandler et;
+		private EventHandler completeHandlers;
 
 		public Node Display { get; private set;}
 
@@ -230,7 +230,7 @@ namespace TikiTerror.Powerup
 		}
 
 		private void notifyOnComplete () {
-			if (et != null) et(this, EventArgs.Empty);
+			if (completeHandlers != null) completeHandlers(this, EventArgs.Empty);
 		}
 
 		ManagedSound currentBeamSound;
@@ -262,7 +262,7 @@ namespace TikiTerror.Powerup
 			player = null;
 			camController = null;
 			beam.OnAnimationComplete -= HandleBeamOnAnimationComplete;
-			et = null;
+			completeHandlers = null;
 
 			stopBeamLoop();
 
