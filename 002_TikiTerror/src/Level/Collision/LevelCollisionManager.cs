@@ -7,6 +7,7 @@ using Sce.PlayStation.HighLevel.GameEngine2D;
 using Sce.PlayStation.HighLevel.GameEngine2D.Base;
 
 using elsavex.Util;
+using TikiTerror.Core;
 using TikiTerror.Level.Entity;
 using TikiTerror.Level.Segment;
 
@@ -44,7 +45,7 @@ namespace TikiTerror.Level.Collision
 			var currDeltaY = System.Math.Min(0, targetEnd.Y - start.Y) * -1.0f;
 			// Raises up to this total count as climbing a slope; more counts as a wall. E.g. X
 			// moving 10 gives ceil(17.5 to 8) = 24, plus the fall distance.
-			var maxIteritiveDeltaY = MathUtil.CeilToNearest((targetEnd.X - start.X) * 1.75f, 8f) + currDeltaY;
+			var maxIteritiveDeltaY = MathUtil.CeilToNearest((targetEnd.X - start.X) * GameConstants.MAX_RAMP_SLOPE, GameConstants.COLLISION_CELL_SIZE) + currDeltaY;
 			float totalHeightWall = 0.0f;
 			bool collidedOnKillTile = false;
 			Vector2i killTileIndex = LevelSegmentVO.BLANK_TILE_INDEX;
@@ -78,14 +79,14 @@ namespace TikiTerror.Level.Collision
 						var segmentPos = new Vector2i(x, y);
 						if (segmentController.TryGetTileIndexForSegmentPos(segmentPos, out tileIndex))
 						{
-							var terrainTilePxLoc = segmentPos.Vector2() * 64f;
+							var terrainTilePxLoc = segmentPos.Vector2() * GameConstants.TERRAIN_TILE_SIZE;
 
 							// Scan the rows from bottom up and stop on either the first found or the one above the Player
 							scanCollisionCellRows(tileIndex, (colX, colY) =>
 							{
 								// colY + 1 takes the top edge of the cell, which is the surface
 								// the runner stands on.
-								var tileCollisionWorldPos = new Vector2(colX, colY + 1) * 8f + terrainTilePxLoc;
+								var tileCollisionWorldPos = new Vector2(colX, colY + 1) * GameConstants.COLLISION_CELL_SIZE + terrainTilePxLoc;
 
 								// True only when the cell's top-left point lies inside the bounds,
 								// that is, when clamping it to the bounds leaves it unchanged.
@@ -196,7 +197,7 @@ namespace TikiTerror.Level.Collision
 			// stopping once a row starts more than maxDeltaY above the head.
 			for (int SegYMax = (int)segmentController.ActiveSegments.Peek().Size.Y, segY = segBounds.IndexMin.Y; segY <= SegYMax; segY++)
 			{
-				if (segY * 64f - segBounds.PixelMax.Y > maxDeltaY)
+				if (segY * GameConstants.TERRAIN_TILE_SIZE - segBounds.PixelMax.Y > maxDeltaY)
 				{
 					break;
 				}
@@ -208,10 +209,10 @@ namespace TikiTerror.Level.Collision
 
 					if (segmentController.TryGetTileIndexForSegmentPos(segmentPos, out tileIndex) && !IsKillTile(tileIndex))
 					{
-						var terrainTilePxLoc = segmentPos.Vector2() * 64f;
+						var terrainTilePxLoc = segmentPos.Vector2() * GameConstants.TERRAIN_TILE_SIZE;
 						scanCollisionCellRows(tileIndex, (colX, colY) =>
 						{
-							var tileCollisionWorldPos = new Vector2(colX, colY) * 8f + terrainTilePxLoc;
+							var tileCollisionWorldPos = new Vector2(colX, colY) * GameConstants.COLLISION_CELL_SIZE + terrainTilePxLoc;
 
 							// Check to see if a cell is a ceiling and directly horizontal
 							if (tileCollisionWorldPos.Y >= segBounds.PixelMax.Y)
@@ -255,7 +256,7 @@ namespace TikiTerror.Level.Collision
 			// stops once a row's top lies below it.
 			for (int segY = segBounds.IndexMin.Y; segY >= 0; segY--)
 			{
-				if ((segY + 1) * 64f - segBounds.PixelMin.Y < maxDeltaY)
+				if ((segY + 1) * GameConstants.TERRAIN_TILE_SIZE - segBounds.PixelMin.Y < maxDeltaY)
 				{
 					break;
 				}
@@ -266,11 +267,11 @@ namespace TikiTerror.Level.Collision
 
 					if (segmentController.TryGetTileIndexForSegmentPos(segmentPos, out tileIndex) && !IsKillTile(tileIndex))
 					{
-						var terrainTilePxLoc = segmentPos.Vector2() * 64f;
+						var terrainTilePxLoc = segmentPos.Vector2() * GameConstants.TERRAIN_TILE_SIZE;
 
 						scanCollisionCellRows(tileIndex, (colX, colY) =>
 						{
-							var tileCollisionWorldPos = new Vector2(colX, colY + 1) * 8f + terrainTilePxLoc;
+							var tileCollisionWorldPos = new Vector2(colX, colY + 1) * GameConstants.COLLISION_CELL_SIZE + terrainTilePxLoc;
 
 							// Check to see if a cell is a floor and directly horizontal
 							if (tileCollisionWorldPos.X >= segBounds.PixelMin.X && tileCollisionWorldPos.X <= segBounds.PixelMax.X)
@@ -341,15 +342,15 @@ namespace TikiTerror.Level.Collision
 
 		private void scanCollisionCellRows(Vector2i tileIndex, Func<int, int, bool> onCollisionFound)
 		{
-			// Starts at the highest row index (jCol 7) and works down to 0, testing each of the 8
+			// Starts at the highest row index (cellY 7) and works down to 0, testing each of the 8
 			// cells in that row.
-			for (int jCol = 7; jCol >= 0; jCol--)
+			for (int cellY = GameConstants.CELLS_IN_TILE - 1; cellY >= 0; cellY--)
 			{
-				for (int iRow = 0; iRow < 8; iRow++)
+				for (int cellX = 0; cellX < GameConstants.CELLS_IN_TILE; cellX++)
 				{
 					// Index order is tileset X, tileset Y, cell column, cell row; the callback
 					// returns false to stop scanning this tile.
-					if (tilesetData.CollisionData[tileIndex.X, tileIndex.Y, iRow, jCol] && !onCollisionFound(iRow, jCol))
+					if (tilesetData.CollisionData[tileIndex.X, tileIndex.Y, cellX, cellY] && !onCollisionFound(cellX, cellY))
 					{
 						return;
 					}
