@@ -17,6 +17,7 @@ using TikiTerror.View;
 using TikiTerror.Tracking;
 
 using TikiTerror.Audio;
+using TikiTerror.Core;
 
 namespace TikiTerror.Config
 {
@@ -147,12 +148,12 @@ namespace TikiTerror.Config
 						isTransitioning = true;
 
 						// Fade out over 1000 ms, switch track, then fade back in over 1000 ms.
-						SoundManager.Music.VolumeTo (0, 1000, AnimationUtility.LinearInterpolator, () =>
+						SoundManager.Music.VolumeTo (0, GameConstants.MUSIC_TRANSITION_TIME, AnimationUtility.LinearInterpolator, () =>
 						{
 							SoundManager.Music.Play(targetSound);
 							isTransitioning = false;
 
-							SoundManager.Music.VolumeTo (1, 1000, AnimationUtility.LinearInterpolator);
+							SoundManager.Music.VolumeTo (1, GameConstants.MUSIC_TRANSITION_TIME, AnimationUtility.LinearInterpolator);
 						});
 					}
 				}
@@ -160,7 +161,7 @@ namespace TikiTerror.Config
 				{
 					if (!isTransitioning && SoundManager.Music.Volume < 1)
 					{
-						SoundManager.Music.VolumeTo (1, 1000, AnimationUtility.LinearInterpolator);
+						SoundManager.Music.VolumeTo (1, GameConstants.MUSIC_TRANSITION_TIME, AnimationUtility.LinearInterpolator);
 					}
 				}
 			}

@@ -37,7 +37,7 @@ namespace TikiTerror.Level
 		
 		private void initClouds(String atlasPath)
 		{
-			cloudSprites = new SpriteFrame[3];
+			cloudSprites = new SpriteFrame[GameConstants.CLOUD_COUNT];
 			// init clouds
 			for(int i = 0; i < cloudSprites.Length; i++)
 			{

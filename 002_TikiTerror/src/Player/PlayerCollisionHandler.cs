@@ -46,7 +46,7 @@ namespace TikiTerror.Player
 			{
 				// Tunnel walls always trip the runner; any other wall trips the runner if it is at
 				// most 96px high, and kills it if it is higher.
-				if (collidedOnTunnelTile || wallHeight <= 96f)
+				if (collidedOnTunnelTile || wallHeight <= GameConstants.MAX_WALL_TRIP_HEIGHT)
 				{// "enough" depends on if "wall" is tunnel tile or not
 					result = PlayerReaction.WallTrip;
 					return true;

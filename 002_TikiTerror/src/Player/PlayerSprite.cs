@@ -275,7 +275,7 @@ namespace TikiTerror.Player
 			//true if terrain is slightly below current position
 
 			float dy;
-			float maxY = -30;
+			float maxY = -GameConstants.MAX_PLAYER_HEIGHT_JUMP_TOLERANCE;
 
 			// dy is the distance to the ground, negative below. The search is limited to 30 units,
 			// and the check also requires dy > -30.
@@ -338,7 +338,7 @@ namespace TikiTerror.Player
 		private bool isInTunnel()
 		{
 			float dy;
-			float minY = 64;
+			float minY = GameConstants.MAX_PLAYER_TUNNEL_HEIGHT_TOLERANCE;
 			
 			collisionManager.GetDeltaYToCeiling(localCollisionBounds + Display.Position, minY, out dy);
 			
@@ -547,7 +547,7 @@ namespace TikiTerror.Player
 				ActionUtil.CancelAllActionsByTag(Display, (int)PlayerActionTags.InvincibilityOut);
 				ActionUtil.CancelAllActionsByTag(mask.Display, (int)PlayerActionTags.InvincibilityOut);
 
-				Vector4 color = new Vector4(Display.Color.X, Display.Color.Y, Display.Color.Z, 0.4f);
+				Vector4 color = new Vector4(Display.Color.X, Display.Color.Y, Display.Color.Z, GameConstants.PLAYER_INVINCIBILITY_ALPHA);
 
 				Display.RunAction(new TintTo(color, INVINCIBLE_IN_OUT_TIME) { Tag = (int)PlayerActionTags.InvincibilityIn });
 				mask.Display.RunAction(new TintTo(color, INVINCIBLE_IN_OUT_TIME) { Tag = (int)PlayerActionTags.InvincibilityIn });
@@ -580,7 +580,7 @@ namespace TikiTerror.Player
 				}
 				else
 				{
-					color.A = 0.4f;
+					color.A = GameConstants.PLAYER_INVINCIBILITY_ALPHA;
 				}
 
 				Display.Color = color;

@@ -845,10 +845,10 @@ namespace TikiTerror.SpriteScene
 
 
             // Cap dt to sensible value, else a massive dt will cause collision testing problems.
-            if (dt > 0.125F) dt = 0.125F;
+            if (dt > GameConstants.MAX_FRAME_TIME) dt = GameConstants.MAX_FRAME_TIME;
 
             // Convert deltaTime back to a simuliar value for all Sprite subclasses old application code motion values
-            float dtRatio = dt / 0.016666668F;
+            float dtRatio = dt / GameConstants.TARGET_FRAME_TIME;
             // Execute all scene controllers step forward
             if (updateGameLogic) {
 			    player.Update(dt, dtRatio);
@@ -924,7 +924,7 @@ namespace TikiTerror.SpriteScene
 
         private Vector2 calculatePlayerCameraOffset() 
         {
-            return cameraController.Camera.CalcBounds().Size * 0.35F;
+            return cameraController.Camera.CalcBounds().Size * GameConstants.PLAYER_CAMERA_OFFSET;
         }
 
         public void SetCameraToCurrentPosition(bool snapTo)

@@ -7,6 +7,7 @@ namespace TikiTerror.UI
 	using System;
 	using TikiTerror.Achievement;
 	using TikiTerror.Audio;
+	using TikiTerror.Core;
 	using TikiTerror.UI;
 	using TikiTerror.UI.Control;
 	
@@ -251,7 +252,7 @@ namespace TikiTerror.UI
 			cancelAutoCloseDelay();
 
 			// 3000 ms after showing, the panel closes by itself.
-			autoCloseDelay = new DelayedExecutor(3000, HideAchievement);
+			autoCloseDelay = new DelayedExecutor(GameConstants.ACHIEVEMENT_DIALOG_SHOW_MILLISECONDS, HideAchievement);
 			autoCloseDelay.Start();
 		}
 

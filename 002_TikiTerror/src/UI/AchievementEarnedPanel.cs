@@ -7,6 +7,7 @@ using TikiTerror.Achievement;
 using TikiTerror.Audio;
 using elsavex.HighLevel.UI.Control;
 using Sce.PlayStation.Core.Input;
+using TikiTerror.Core;
 
 namespace TikiTerror.UI
 {
@@ -213,7 +214,7 @@ namespace TikiTerror.UI
 			controlSequence.Add(new MoveEffect( contentPanel, 500, 0f, contentPanel.Y, MoveEffectInterpolator.EaseOutQuad ));
 
 			// Banner stays on screen for 3000 ms after the content arrives, then fades out.
-			controlSequence.Add (new DelayedExecutor (3000, delegate {
+			controlSequence.Add (new DelayedExecutor (GameConstants.ACHIEVEMENT_PANEL_SHOW_MILLISECONDS, delegate {
 				playOut();
 			}));
 

@@ -7,6 +7,7 @@ using elsavex.HighLevel.UI.Control;
 using elsavex.Util;
 using TikiTerror.Config;
 using TikiTerror.UI.Control;
+using TikiTerror.Core;
 
 namespace TikiTerror.UI
 {
@@ -195,7 +196,7 @@ namespace TikiTerror.UI
 			switch(currentState)
 			{
 			case CinematicState.WaitingOnTimer:
-				if(stateTime >= 8000f)
+				if(stateTime >= GameConstants.CINEMATIC_TIME_PER_IMG)
 				{
 					nextImage();
 				}

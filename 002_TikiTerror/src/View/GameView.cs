@@ -591,11 +591,11 @@ namespace TikiTerror.View
             // Player X is converted to distance units at 20 world units per unit, and backward or
             // zero travel counts as 0. Example: start at 100 and now at 530 gives 430 / 20 = 21
             // (integer division).
-            uint newDistance = (uint)(newDistanceTot > 0 ? (uint)newDistanceTot/20u : 0);
+            uint newDistance = newDistanceTot > 0 ? (uint)newDistanceTot/GameConstants.PIXELS_PER_METER : 0;
             // Only forward progress since the last frame is added to the lifetime stats. After an
             // extra life moves the player back, newDistance can drop below previousDistance, and
             // this keeps the increment at zero instead of wrapping the unsigned subtraction.
-            uint distanceTravled = (uint)(newDistance > previousDistance ? newDistance - previousDistance : 0);
+            uint distanceTravled = newDistance > previousDistance ? newDistance - previousDistance : 0;
             
             // The high-score sound fires only on the frame the run first reaches the personal
             // best. The previous-distance check keeps it from replaying every frame after that.
@@ -744,7 +744,7 @@ namespace TikiTerror.View
             // directly.
             Action gameOverAction = UserData.Inventory.PowerupInventory[PowerupType.ExtraLives] > 0 ? showUseExtraLife : (Action)gameOver;
             Sequence sequence = new Sequence();
-            sequence.Add(new DelayTime(2f));
+            sequence.Add(new DelayTime(GameConstants.POST_DEATH_DELAY));
             sequence.Add(new CallFunc(gameOverAction));
             GameScene.RunAction(sequence);
         }

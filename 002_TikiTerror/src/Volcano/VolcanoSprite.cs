@@ -87,11 +87,11 @@ namespace TikiTerror.Volcano
 			float duration = 1.5f;
 
 			// Create the rocks relative to the volcano
-			launchingRocks = new VolcanoRockLevelEntity[3];
+			launchingRocks = new VolcanoRockLevelEntity[GameConstants.VOLCANO_ROCK_COUNT];
 			// Measured from the first rock only and reused for all three, so the rocks are assumed
 			// to share a height.
 			float volcanoHeight = 0;
-			for (int i = 0; i < 3; i++)
+			for (int i = 0; i < GameConstants.VOLCANO_ROCK_COUNT; i++)
 			{
 				var rock = (VolcanoRockLevelEntity)LevelEntityFactory.Create(rockEntityData, Vector2.Zero);
 				if (i == 0)

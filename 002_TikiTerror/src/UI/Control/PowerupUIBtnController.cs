@@ -3,6 +3,7 @@ using elsavex.HighLevel.UI.Control;
 using Sce.PlayStation.HighLevel.UI;
 using TikiTerror.Powerup;
 using elsavex.Util;
+using TikiTerror.Core;
 
 namespace TikiTerror.UI.Control
 {
@@ -117,13 +118,13 @@ namespace TikiTerror.UI.Control
 			if (Enabled && cooldownDelay == null) {
 				// The cooldown lasts 10 seconds, given in milliseconds. Calling again during a
 				// cooldown adds another 10 s instead of restarting it.
-				cooldownDelay = new DelayedExecutor (10f * 1000, onCooldownComplete);
+				cooldownDelay = new DelayedExecutor (GameConstants.POWERUP_COOLDOWN_TIME * 1000, onCooldownComplete);
 				cooldownDelay.Start ();
 				// Not touch-responsive until cooldown has finished
 				Btn.Alpha = 0.25f;
 				// greyed out
 			} else if (cooldownDelay != null) {
-				cooldownDelay.Time += 10f * 1000;
+				cooldownDelay.Time += GameConstants.POWERUP_COOLDOWN_TIME * 1000;
 			}
 		}
 
