@@ -100,15 +100,15 @@ namespace TikiTerror.Config {
         /// </summary>
         public static LevelVO GetLevelConfig() {
             XElement d  = xml.Element("LevelConfig");
-            XElement ncp = d.Element("LevelPieces");
+            XElement levelPieces = d.Element("LevelPieces");
             
             LevelVO config      = new LevelVO();
-            config.Segments     = collectLevelSegments(ncp);
+            config.Segments     = collectLevelSegments(levelPieces);
             config.TutorialSegments = collectLevelSegments(d.Element("TutorialPieces"));
             // The start and safe segments are loaded on their own and are not shared with the
             // segment cache, even if the same file also appears as a LevelPiece.
-            config.StartSegment = loadAndParseSegment("/Application/assets/" + ncp.Attribute("path").Value + ncp.Attribute("startSegment").Value);
-            config.SafeSegment  = loadAndParseSegment("/Application/assets/" + ncp.Attribute("path").Value + ncp.Attribute("safeSegment").Value);
+            config.StartSegment = loadAndParseSegment("/Application/assets/" + levelPieces.Attribute("path").Value + levelPieces.Attribute("startSegment").Value);
+            config.SafeSegment  = loadAndParseSegment("/Application/assets/" + levelPieces.Attribute("path").Value + levelPieces.Attribute("safeSegment").Value);
             
             config.EntitySpawnOdds = collectEntitySpawnOdds(d.Element("EntitySpawnOdds").Elements());
             
@@ -157,7 +157,7 @@ namespace TikiTerror.Config {
         public static TouchManagerConfigVO GetTouchManagerConfig() {
             XElement d = xml.Element("TouchManagerConfig");
             // This is the factor that converts degrees to radians.
-            float angle = (float) System.Math.PI / 180f;
+            float degreesToRadians = (float) System.Math.PI / 180f;
             TouchManagerConfigVO c  = new TouchManagerConfigVO();
             // Distances are stored squared so callers can compare against squared lengths without
             // a square root, e.g. 12 becomes 144. Casting to int truncates fractions, and values
@@ -166,8 +166,8 @@ namespace TikiTerror.Config {
             c.SwipeHorizontalMinimumDistanceSq  = (int) System.Math.Pow(double.Parse(d.Element("SwipeHorizontalMinimumDistance").Value), 2);
             // The configured angle is treated as the full cone width, so half of it is the allowed
             // deviation on each side. For example, 60 degrees becomes about 0.5236 radians.
-            c.SwipeVerticalAngleThresholdRadians    = (Convert.ToInt32(d.Element("SwipeVerticalAngleThresholdDegrees").Value) * angle) * 0.5f;
-            c.SwipeHorizontalAngleThresholdRadians  = (Convert.ToInt32(d.Element("SwipeHorizontalAngleThresholdDegrees").Value) * angle) * 0.5f;
+            c.SwipeVerticalAngleThresholdRadians    = (Convert.ToInt32(d.Element("SwipeVerticalAngleThresholdDegrees").Value) * degreesToRadians) * 0.5f;
+            c.SwipeHorizontalAngleThresholdRadians  = (Convert.ToInt32(d.Element("SwipeHorizontalAngleThresholdDegrees").Value) * degreesToRadians) * 0.5f;
             c.SwipeInitiateMinimumDistanceSq    = (int) System.Math.Pow(double.Parse(d.Element("SwipeInitiateMinimumDistance").Value), 2);
             c.TapDetectionDelayMilliseconds     = Convert.ToInt32(d.Element("TapDetectionDelayMilliseconds").Value);
             return c;

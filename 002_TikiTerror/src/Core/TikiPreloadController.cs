@@ -309,10 +309,9 @@ namespace TikiTerror.Core
 			AppManager.UserController.SyncUserInventoryRemote (syncResult => {
 				if (syncResult.wasFailure ()) {
 					Console.WriteLine ("Sync user inventory failed");
-					Action retryCallback = null;
 					// Retry calls the sync again with the same handle and leaves it unset until a
 					// later result.
-					retryCallback = () => syncUserInventoryRemote(isNewUser, handle);
+					Action retryCallback = () => syncUserInventoryRemote(isNewUser, handle);
 
 					Action continueCallback = () => {
 						handle.Set();

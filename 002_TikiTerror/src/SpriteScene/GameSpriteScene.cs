@@ -438,11 +438,11 @@ namespace TikiTerror.SpriteScene
                 38,
                 FontStyle.Bold
             );
-            string distanceO = "0123456789m";
+            string distanceChars = "0123456789m";
             distanceFontMap = new FontMap(
                 distanceFont,
-                distanceO,
-                Sce.PlayStation.HighLevel.GameEngine2D.Base.Math.GreatestOrEqualPowerOf2(distanceFont.GetTextWidth(distanceO))
+                distanceChars,
+                Sce.PlayStation.HighLevel.GameEngine2D.Base.Math.GreatestOrEqualPowerOf2(distanceFont.GetTextWidth(distanceChars))
             );
             distanceFont.Dispose();
             distanceTxt = new AnchoredLabel("0m", distanceFontMap);
@@ -889,9 +889,9 @@ namespace TikiTerror.SpriteScene
 		}
 		
 		void updateMistPos(Bounds2 camBounds) {
-			Vector2 testV = mist.Position;
-			testV.X = camBounds.Min.X;
-			mist.Position = testV;
+			Vector2 mistPos = mist.Position;
+			mistPos.X = camBounds.Min.X;
+			mist.Position = mistPos;
 		}
 
 

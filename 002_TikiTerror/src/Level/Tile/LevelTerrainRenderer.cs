@@ -44,7 +44,7 @@ protected static RawSpriteTileList createDisplay(LevelSegmentController segmentC
 	Texture2D tex = TexturePool.AquireTexture(path);
 	// The grid is the sheet size divided by TILE_SIZE, e.g. a 512x256 texture with 32px tiles
 	// gives an 16x8 tile grid.
-	return new RawSpriteTileList(new TextureInfo(tex, new Vector2i((int) tex.Width / GameConstants.TILE_SIZE, (int) tex.Height / GameConstants.TILE_SIZE)));
+	return new RawSpriteTileList(new TextureInfo(tex, new Vector2i(tex.Width / GameConstants.TILE_SIZE, tex.Height / GameConstants.TILE_SIZE)));
 }
 
 #region Base Methods

@@ -72,8 +72,7 @@ namespace elsavex.HighLevel.GameEngine2D.Core
 			}
 			
 			label.Position = Vector2.Zero;
-			Vector2 tempSz = label.GetlContentLocalBounds().Size * origin;
-			label.Position = -tempSz;
+			label.Position = -(label.GetlContentLocalBounds().Size * origin);
 			
 			isDirty =  false;
 		}
