@@ -79,13 +79,6 @@ namespace TikiTerror.Level.Entity.Sprite
 			Display.StopActionByTag((int)ActionTag.Rotate);
 		}
 		
-		static DTween dv;
-		
-		static float dw (float t) 
-		{
-			return Sce.PlayStation.HighLevel.GameEngine2D.Base.Math.Linear (t);
-		}
-		
 		#region IDisposable implementation
 		protected override void disposeManaged ()
 		{
