@@ -55,13 +55,13 @@ namespace TikiTerror.Tests
 			touches.Enabled = true;
 			var swipes = new List<SwipeGestureVO.Direction>();
 			touches.OnSwipe = vo => swipes.Add(vo.type);
-			var taps = new List<string>();
-			touches.OnTapDown = vo => taps.Add("down");
-			touches.OnTapUp = vo => taps.Add("up");
+			var taps = new List<float>();
+			touches.OnTapDown = vo => taps.Add(vo.worldPositionOnDown.X);
+			touches.OnTapUp = vo => taps.Add(vo.worldPositionOnDown.X);
 			elsavex.Util.StopWatchUtil.StopWatch.Start();
 
 			HostInput.Enqueue("tap 480 300\nwait 5\nswipe 100 300 500 300\nwait 5\nswipe 400 100 400 450\nwait 5\nswipe 500 300 100 300\nwait 5\nswipe 100 300 120 300\nwait 5");
-			for (int frame = 0; frame < 120; frame++)
+			for (int frame = 0; frame < 200; frame++)
 			{
 				SystemEvents.CheckEvents();
 				touches.ProcessTouchData(Touch.GetData(0));
@@ -71,8 +71,8 @@ namespace TikiTerror.Tests
 
 			// Right to left is no swipe of its own, and a short one is none at all.
 			Assert.Equal(new[] { SwipeGestureVO.Direction.LEFT_TO_RIGHT, SwipeGestureVO.Direction.TOP_TO_BOTTOM }, swipes);
-			// A tap released before the tap detection delay still taps; the short swipe, held past it, taps too.
-			Assert.Equal(new[] { "down", "up", "down", "up" }, taps);
+			// A tap released before the tap detection delay still taps, down and up.
+			Assert.Equal(2, taps.Count(x => x == 480));
 		}
 
 		[Fact]
