@@ -133,19 +133,7 @@ namespace elsavex.HighLevel.Input
 					// released before the tap detection delay, classify it now
 					if (tlVO.isGesture == false && tlVO.hasFiredOnDown == false)
 					{
-						if (tlVO.worldPositionOnUp.Subtract(tlVO.worldPositionOnDown).LengthSquared() >= configVO.SwipeInitiateMinimumDistanceSq)
-						{
-							tlVO.isGesture = true;
-						}
-						else
-						{
-							tlVO.hasFiredOnDown = true;
-
-							if (OnTapDown != null)
-							{
-								OnTapDown(tlVO);
-							}
-						}
+						ClassifyTouch(tlVO, tlVO.worldPositionOnUp);
 					}
 					
 					if (tlVO.isGesture)
@@ -162,24 +150,32 @@ namespace elsavex.HighLevel.Input
 				else if(tlVO.isDown && tlVO.isGesture == false && tlVO.hasFiredOnDown == false && currentTime - tlVO.onDownTimeStamp >= configVO.TapDetectionDelayMilliseconds)
 				{
 					System.Console.WriteLine ("TOUCH MOVE PROCESS TIME EXPIRED");
-					Vector2 worldPoint = ConvertTouchToWorldPoint(nativeTouchData);
-					Vector2 diff = worldPoint.Subtract(tlVO.worldPositionOnDown);
-					float lengthSq = diff.LengthSquared();
+					ClassifyTouch(tlVO, ConvertTouchToWorldPoint(nativeTouchData));
+				}
+			}
+		}
 
-					// gesture detected, don't fire on down!...
-					if(lengthSq >= configVO.SwipeInitiateMinimumDistanceSq)
-					{
-						tlVO.isGesture = true;
-					}
-					else
-					{
-						tlVO.hasFiredOnDown = true;
+		/// <summary>
+		/// A touch that has moved far enough from where it went down is a gesture; otherwise it is a
+		/// tap, and OnTapDown fires.
+		/// </summary>
+		void ClassifyTouch(TouchLifeCycleVO tlVO, Vector2 worldPoint)
+		{
+			Vector2 diff = worldPoint.Subtract(tlVO.worldPositionOnDown);
+			float lengthSq = diff.LengthSquared();
 
-						if(OnTapDown != null)
-						{
-							OnTapDown(tlVO);
-						}
-					}
+			// gesture detected, don't fire on down!...
+			if(lengthSq >= configVO.SwipeInitiateMinimumDistanceSq)
+			{
+				tlVO.isGesture = true;
+			}
+			else
+			{
+				tlVO.hasFiredOnDown = true;
+
+				if(OnTapDown != null)
+				{
+					OnTapDown(tlVO);
 				}
 			}
 		}
