@@ -34,8 +34,13 @@ namespace TikiTerror.Tests
 			return user;
 		}
 
+		/// <summary>
+		/// The saved user, read with the game's own code; the app is started first, as reading it sets the sound channels.
+		/// </summary>
 		public static UserVO Load()
 		{
+			if (AppManager.UserController == null)
+				AppManager.Init();
 			return XMLUtil.DecryptAndDeserializeData<UserVO>(GameConfig.LOCAL_DATA_HASH_KEY, File.ReadAllBytes(AssetPath.LOCAL_USER_STATE));
 		}
 
