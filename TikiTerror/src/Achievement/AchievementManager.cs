@@ -45,9 +45,11 @@ namespace TikiTerror.Achievement
 
 		private static void initAchievementTrackers()
 		{
-			// A null list is treated as nothing completed, but completeAchievement later adds to
-			// the real list and needs it non-null.
-			List<AchievementID> completedAchievements = (AppManager.User.CompletedAchievements != null) ? AppManager.User.CompletedAchievements : new List<AchievementID> ();
+			// A null list is replaced on the user by an empty one, as completeAchievement later adds to
+			// the user's list.
+			if (AppManager.User.CompletedAchievements == null)
+				AppManager.User.CompletedAchievements = new List<AchievementID> ();
+			List<AchievementID> completedAchievements = AppManager.User.CompletedAchievements;
 			IEnumerable<AchievementID> incompleteAchievements = AchievementIDExtensions.GetAll().Except (completedAchievements);
 
 			foreach (AchievementID achievement in incompleteAchievements)

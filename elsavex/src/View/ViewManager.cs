@@ -101,7 +101,11 @@ namespace elsavex.View
 				OnViewChange.NotifyEvent(null, new ViewChangeEventArgs(oldView, newView));
 			}
 			
-			CurrentView.PlayIn(oldView);
+			// Setting null clears the view: the old view only plays out.
+			if(CurrentView != null)
+				CurrentView.PlayIn(oldView);
+			else
+				oldView.PlayOut();
 		}
     }
 }
